@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public static class HttpCommon
+{
+    public delegate void FailCallback();
+
+
+    /// <summary>
+    /// Logging only, and only when Define.DebugMode is on.
+    /// </summary>
+    public static void PrintUrl(string url)
+    {
+        if (!Define.DebugMode)
+        {
+            return;
+        }
+        Debug.Log("请求http[<color=#0000FF>Get</color>]---->[<color=#ffff00>" + url + "</color>]");
+    }
+
+    public static void PrintUrlPost(string url, System.Collections.Generic.Dictionary<string, string> formDic)
+    {
+        if (!Define.DebugMode)
+        {
+            return;
+        }
+
+        // Rebuilds the form as a query string for the log only. For example, {a=1, b=2} is shown
+        // as url?a=1&b=2, and an empty form leaves just url followed by ?.
+        string getUrl = "";
+        foreach (var item in formDic)
+        {
+            if (getUrl != "")
+            {
+                getUrl += "<color=#00ff00>&</color>";
+            }
+            getUrl += item.Key + "=" + item.Value;
+        }
+        Debug.Log("请求http[<color=#0000FF>Post</color>]---->[<color=#ffff00>" + url + "</color>]\n" +
+            "[<color=#00ffff>GetUrl</color>]---->" + url + "<color=#00ff00>?</color>" + getUrl);
+    }
+
+    public static void CallFailCallback(FailCallback failCallback)
+    {
+        // With no handler supplied, a failure only logs a warning.
+        if (failCallback == null)
+        {
+            Debug.LogWarning("请求服务器数据失败！");
+            return;
+        }
+        failCallback();
+    }
+}

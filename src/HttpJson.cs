@@ -1,0 +1,102 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+using XLua;
+
+[LuaCallCSharp(XLua.GenFlag.No)]
+public static class HttpJson
+{
+    /// <summary>
+    /// The JSON response is parsed into a Lua table before the callback runs.
+    /// </summary>
+    public delegate void SuccessCallback(XLua.LuaTable content);
+
+    #region GET
+
+    public static Coroutine HttpJsonGet(this MonoBehaviour target, string url,
+        SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
+    {
+        return target.StartCoroutine(HttpGet_Coroutine(url, successCallback, failCallback, silence));
+    }
+
+    /// <summary>
+    /// Runs on UIManager.Instance, so the request stops if that object is disabled or destroyed.
+    /// </summary>
+    public static Coroutine Get(string url, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
+    {
+        return HttpJsonGet(UIManager.Instance, url, successCallback, failCallback, silence);
+    }
+
+    static IEnumerator HttpGet_Coroutine(string url, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
+    {
+        // silence skips only the debug log of the URL.
+        if (!silence)
+        {
+            HttpCommon.PrintUrl(url);
+        }
+
+        UnityWebRequest unityWebRequest = UnityWebRequest.Get(url);
+
+        yield return unityWebRequest.SendWebRequest();
+
+        // HTTP and network errors both call the fail handler, and the body is then never parsed.
+        if (unityWebRequest.isHttpError || unityWebRequest.isNetworkError)
+        {
+            HttpCommon.CallFailCallback(failCallback);
+        }
+        else
+        {
+            if (successCallback != null)
+            {
+                // Parsing happens only when a handler exists, so the response is left unparsed
+                // when nobody listens.
+                successCallback(JsonLuaTable.Json2LuaTable(unityWebRequest.downloadHandler.text));
+            }
+        }
+    }
+
+    #endregion
+
+    #region POST
+
+    public static Coroutine HttpJsonPost(this MonoBehaviour target, string url, Dictionary<string, string> formDic,
+        SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
+    {
+        return target.StartCoroutine(HttpPost_Coroutine(url, formDic, successCallback, failCallback, silence));
+    }
+
+    public static Coroutine Post(string url, Dictionary<string, string> formDic, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
+    {
+        return HttpJsonPost(UIManager.Instance, url, formDic, successCallback, failCallback, silence);
+    }
+
+    static IEnumerator HttpPost_Coroutine(string url, Dictionary<string, string> formDic, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
+    {
+        if (!silence)
+        {
+            HttpCommon.PrintUrlPost(url, formDic);
+        }
+
+        // The form dictionary is posted as form fields in the request body.
+        UnityWebRequest unityWebRequest = UnityWebRequest.Post(url, formDic);
+
+        yield return unityWebRequest.SendWebRequest();
+
+        if (unityWebRequest.isHttpError || unityWebRequest.isNetworkError)
+        {
+            HttpCommon.CallFailCallback(failCallback);
+        }
+        else
+        {
+            if (successCallback != null)
+            {
+                // The body text is parsed into a Lua table here, after the request succeeded.
+                successCallback(JsonLuaTable.Json2LuaTable(unityWebRequest.downloadHandler.text));
+            }
+        }
+    }
+
+
+    #endregion
+}

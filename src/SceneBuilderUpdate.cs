@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SceneBuilderUpdate : MonoBehaviour
+{
+    void Start()
+    {
+        UIManager.Instance.Show<UpdateResUI>();
+    }
+    
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIStarList : MonoBehaviour
+{
+    public Image m_imgStar1;
+
+    public Image m_imgStar2;
+
+    public Image m_imgStar3;
+
+    public void Awake()
+    {
+        // The display starts with no stars shown.
+        Refresh(0);
+    }
+
+    public void Refresh(int star)
+    {
+        // All stars are hidden first. Values outside 1 to 3 leave them all hidden.
+        m_imgStar1.gameObject.SetActive(false);
+        m_imgStar2.gameObject.SetActive(false);
+        m_imgStar3.gameObject.SetActive(false);
+
+        switch (star)
+        {
+            case 1:
+                m_imgStar1.gameObject.SetActive(true);
+                break;
+            case 2:
+                m_imgStar2.gameObject.SetActive(true);
+                break;
+            // 3 shows star 2 and star 3. 2 shows only star 2.
+            case 3:
+                m_imgStar2.gameObject.SetActive(true);
+                m_imgStar3.gameObject.SetActive(true);
+                break;
+            default:
+                break;
+        }
+    }
+}
