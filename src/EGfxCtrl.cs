@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Spine.Unity;
-using Storage;
 using UnityEngine;
 
 public class EGfxCtrl : MonoBehaviour

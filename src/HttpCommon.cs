@@ -1,8 +1,35 @@
+using System;
+using System.IO;
 using UnityEngine;
+using UnityEngine.Networking;
 
 public static class HttpCommon
 {
-    public delegate void FailCallback();
+    /// <summary>The error text is optional, so both failCallback() and failCallback(error) compile.</summary>
+    public delegate void FailCallback(string error = null);
+    public delegate void SuccessCallback(UnityWebRequest webRequest);
+
+    /// <summary>Switch for reading and writing the answer cache.</summary>
+    public static bool Cache = true;
+    /// <summary>PlayerPrefs key prefix of each cache file's write time.</summary>
+    public const string CACHETIMEKEY = "HttpCacheTime_";
+
+    /// <summary>Folder of the cached answers, created when missing.</summary>
+    public static string CacheDirectory
+    {
+        get
+        {
+            string dir = Path.Combine(Application.persistentDataPath, "HttpCache");
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+
+    /// <summary>Unix time in seconds.</summary>
+    public static long GetTimestamp()
+    {
+        return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    }
 
 
     /// <summary>

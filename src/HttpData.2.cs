@@ -10,7 +10,7 @@ using UnityEngine.Networking;
 /// http传输Json格式
 /// 可以指定缓存时间，缓存时间之内读取缓存包
 /// </summary>
-public class HttpData
+public partial class HttpData
 {
     /// <summary>
     /// Receives the decoded response body; it is called for fresh and for cached answers alike.

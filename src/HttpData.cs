@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;
 using XLua;
@@ -8,26 +9,14 @@ using XLua;
 /// 以流数据的方式储存
 /// </summary>
 [LuaCallCSharp(XLua.GenFlag.No)]
-public static class HttpData
+public static partial class HttpData
 {
-    /// <summary>
-    /// The raw response body is passed through unchanged.
-    /// </summary>
-    public delegate void SuccessCallback(byte[] content);
-
     #region GET
 
     public static Coroutine HttpDataGet(this MonoBehaviour target, string url,
         SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
     {
         return target.StartCoroutine(HttpGet_Coroutine(url, successCallback, failCallback, silence));
-    }
-    /// <summary>
-    /// Runs on UIManager.Instance, so it must not be called before that manager's Awake.
-    /// </summary>
-    public static Coroutine Get(string url, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
-    {
-        return HttpDataGet(UIManager.Instance, url, successCallback, failCallback, silence);
     }
 
     static IEnumerator HttpGet_Coroutine(string url, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
@@ -39,6 +28,7 @@ public static class HttpData
         }
 
         UnityWebRequest unityWebRequest = UnityWebRequest.Get(url);
+        long start = HttpCommon.GetTimestamp();
 
         yield return unityWebRequest.SendWebRequest();
 
@@ -52,7 +42,8 @@ public static class HttpData
         {
             if (successCallback != null)
             {
-                successCallback(unityWebRequest.downloadHandler.data);
+                var content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(unityWebRequest.downloadHandler.data));
+                successCallback(new ProtocolMsg(content, HttpCommon.GetTimestamp() - start, url));
             }
         }
     }
@@ -67,11 +58,6 @@ public static class HttpData
         return target.StartCoroutine(HttpPost_Coroutine(url, formDic, successCallback, failCallback, silence));
     }
 
-    public static Coroutine Post(string url, Dictionary<string, string> formDic, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
-    {
-        return HttpDataPost(UIManager.Instance, url, formDic, successCallback, failCallback, silence);
-    }
-
     static IEnumerator HttpPost_Coroutine(string url, Dictionary<string, string> formDic, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
     {
         if (!silence)
@@ -81,6 +67,7 @@ public static class HttpData
 
         // The dictionary is sent as form fields in the request body, not appended to the URL.
         UnityWebRequest unityWebRequest = UnityWebRequest.Post(url, formDic);
+        long start = HttpCommon.GetTimestamp();
 
         yield return unityWebRequest.SendWebRequest();
 
@@ -94,7 +81,8 @@ public static class HttpData
         {
             if (successCallback != null)
             {
-                successCallback(unityWebRequest.downloadHandler.data);
+                var content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(unityWebRequest.downloadHandler.data));
+                successCallback(new ProtocolMsg(content, HttpCommon.GetTimestamp() - start, url));
             }
         }
     }

@@ -9,7 +9,7 @@ using UnityEngine.Networking;
 /// <summary>
 /// 用于http请求任何格式
 /// </summary>
-public class HttpJson
+public partial class HttpJson
 {
     /// <summary>
     /// Receives the raw UnityWebRequest, so the caller reads the status, headers and body itself.

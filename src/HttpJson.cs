@@ -5,27 +5,14 @@ using UnityEngine.Networking;
 using XLua;
 
 [LuaCallCSharp(XLua.GenFlag.No)]
-public static class HttpJson
+public static partial class HttpJson
 {
-    /// <summary>
-    /// The JSON response is parsed into a Lua table before the callback runs.
-    /// </summary>
-    public delegate void SuccessCallback(XLua.LuaTable content);
-
     #region GET
 
     public static Coroutine HttpJsonGet(this MonoBehaviour target, string url,
         SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
     {
         return target.StartCoroutine(HttpGet_Coroutine(url, successCallback, failCallback, silence));
-    }
-
-    /// <summary>
-    /// Runs on UIManager.Instance, so the request stops if that object is disabled or destroyed.
-    /// </summary>
-    public static Coroutine Get(string url, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
-    {
-        return HttpJsonGet(UIManager.Instance, url, successCallback, failCallback, silence);
     }
 
     static IEnumerator HttpGet_Coroutine(string url, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
@@ -40,7 +27,7 @@ public static class HttpJson
 
         yield return unityWebRequest.SendWebRequest();
 
-        // HTTP and network errors both call the fail handler, and the body is then never parsed.
+        // HTTP and network errors both call the fail handler.
         if (unityWebRequest.isHttpError || unityWebRequest.isNetworkError)
         {
             HttpCommon.CallFailCallback(failCallback);
@@ -49,9 +36,7 @@ public static class HttpJson
         {
             if (successCallback != null)
             {
-                // Parsing happens only when a handler exists, so the response is left unparsed
-                // when nobody listens.
-                successCallback(JsonLuaTable.Json2LuaTable(unityWebRequest.downloadHandler.text));
+                successCallback(unityWebRequest);
             }
         }
     }
@@ -64,11 +49,6 @@ public static class HttpJson
         SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
     {
         return target.StartCoroutine(HttpPost_Coroutine(url, formDic, successCallback, failCallback, silence));
-    }
-
-    public static Coroutine Post(string url, Dictionary<string, string> formDic, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
-    {
-        return HttpJsonPost(UIManager.Instance, url, formDic, successCallback, failCallback, silence);
     }
 
     static IEnumerator HttpPost_Coroutine(string url, Dictionary<string, string> formDic, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
@@ -91,8 +71,7 @@ public static class HttpJson
         {
             if (successCallback != null)
             {
-                // The body text is parsed into a Lua table here, after the request succeeded.
-                successCallback(JsonLuaTable.Json2LuaTable(unityWebRequest.downloadHandler.text));
+                successCallback(unityWebRequest);
             }
         }
     }

@@ -11,7 +11,7 @@ using UnityEngine.Networking;
 /// 用于http请求字符串协议
 /// 缓存时间固定为5分钟
 /// </summary>
-public class HttpText
+public partial class HttpText
 {
     /// <summary>
     /// Receives the response body decoded as UTF-8.

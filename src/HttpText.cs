@@ -5,27 +5,14 @@ using UnityEngine.Networking;
 using XLua;
 
 [LuaCallCSharp(XLua.GenFlag.No)]
-public static class HttpText
+public static partial class HttpText
 {
-    /// <summary>
-    /// The response body is delivered as decoded text.
-    /// </summary>
-    public delegate void SuccessCallback(string content);
-
     #region GET
 
     public static Coroutine HttpTextGet(this MonoBehaviour target, string url,
         SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
     {
         return target.StartCoroutine(HttpGet_Coroutine(url, successCallback, failCallback, silence));
-    }
-
-    /// <summary>
-    /// Runs on UIManager.Instance, so it must not be called before that manager exists.
-    /// </summary>
-    public static Coroutine Get(string url, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
-    {
-        return HttpTextGet(UIManager.Instance, url, successCallback, failCallback, silence);
     }
 
     static IEnumerator HttpGet_Coroutine(string url, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
@@ -62,12 +49,6 @@ public static class HttpText
         SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
     {
         return target.StartCoroutine(HttpPost_Coroutine(url, formDic, successCallback, failCallback, silence));
-    }
-
-    public static Coroutine Post(string url, Dictionary<string, string> formDic,
-       SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)
-    {
-        return HttpTextPost(UIManager.Instance, url, formDic, successCallback, failCallback, silence);
     }
 
     static IEnumerator HttpPost_Coroutine(string url, Dictionary<string, string> formDic, SuccessCallback successCallback = null, HttpCommon.FailCallback failCallback = null, bool silence = false)

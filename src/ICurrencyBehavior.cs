@@ -1,5 +1,6 @@
 /// <summary>
 /// Spending in-game currency; PayCheck tests a price and Pay spends a cost.
+/// Both methods take the whole total, not a unit price, and return a bool.
 /// </summary>
 public interface ICurrencyBehavior
 {

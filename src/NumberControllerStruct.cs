@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bramenex.Utility;
 using System;
 
 [Serializable]

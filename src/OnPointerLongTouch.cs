@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Debug = GameBase.Debug;
 
 /// <summary>
 /// Long-press detector fed by the OnPointer on the same object. Handlers hook in on enable and

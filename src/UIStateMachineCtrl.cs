@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Animator state behaviour. Entering the state opens the UI named m_uiName, and leaving it hides
+/// that UI.
+/// </summary>
 public class UIStateMachineCtrl : StateMachineBehaviour
 {
     public string m_uiName;

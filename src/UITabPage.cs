@@ -6,7 +6,9 @@ using UnityEngine;
 /// </summary>
 public class UITabPage : MonoBehaviour
 {
+    //tag页签ui的对象
     public Transform tfTabs;
+    //多组ui的对象，内容物
     public Transform tfPages;
     /// <summary>
     /// 初始化UITabPage，根据数据生成界面
@@ -36,6 +38,9 @@ public class UITabPage : MonoBehaviour
         // KeyNotFoundException.
         SelectTab(_selectLuaIdx - 1); //lua默认从1起始
     }
+    /// <summary>
+    /// 选择页签
+    /// </summary>
     public void SelectTab(int _idx)
     {
         var tab = mTabMap[_idx];
@@ -43,9 +48,14 @@ public class UITabPage : MonoBehaviour
         // tab's value-changed handler.
         tab.SetIsOn(true);
     }
+    //按钮组对象映射字典
     public Dictionary<int, UITab> mTabMap = new Dictionary<int, UITab>();
+    //页面对象映射面板
     public Dictionary<int, UIPage> mPageMap = new Dictionary<int, UIPage>();
     private int mLastSelectIdx = -1;
+    /// <summary>
+    /// 页签改变事件
+    /// </summary>
     public void OnTabSelect(int _idx)// UITab调用
     {
         // Reselecting the current tab does nothing, so its page stays shown.

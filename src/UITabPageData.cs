@@ -32,5 +32,8 @@ public struct UITabPageData
     public string tabScript;
 
     //list[0]对应1号按钮背后的数据，list[1]对应2号按钮的数据，依次类推
+    /// <summary>
+    /// Copying this struct copies only the array reference, so the copies share the pages.
+    /// </summary>
     public UITabPagePageData[] list;
 }

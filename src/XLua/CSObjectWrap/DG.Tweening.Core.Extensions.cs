@@ -1,5 +1,7 @@
 using System;
 using XLua;
+using LuaAPI = XLua.LuaDLL.Lua;
+using RealStatePtr = System.IntPtr;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 namespace XLua.CSObjectWrap

@@ -1,12 +1,14 @@
 using System;
 using XLua;
+using LuaAPI = XLua.LuaDLL.Lua;
+using RealStatePtr = System.IntPtr;
 using DG.Tweening.Core;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
 namespace XLua.CSObjectWrap
 {
     /// <summary>
-    /// Binds PureQuaternionPlugin for Lua: seven instance methods on the object metatable plus the
+    /// Binds PureQuaternionPlugin for Lua: seven instance methods in the method table plus the
     /// static Plug on the class table.
     /// </summary>
     public class DGTweeningCustomPluginsPureQuaternionPluginWrap 
@@ -15,17 +17,17 @@ namespace XLua.CSObjectWrap
 		{
 			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
 			System.Type type = typeof(DG.Tweening.CustomPlugins.PureQuaternionPlugin);
-			// The 7 must match the number of RegisterFunc calls to OBJ_META_IDX below, so adding
+			// The 7 must match the number of RegisterFunc calls to METHOD_IDX below, so adding
 			// or removing a method means updating it.
 			Utils.BeginObjectRegister(type, L, translator, 0, 7, 0, 0, -1);
 			
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "Reset", _m_Reset);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetFrom", _m_SetFrom);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "ConvertToStartValue", _m_ConvertToStartValue);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetRelativeEndValue", _m_SetRelativeEndValue);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "SetChangeValue", _m_SetChangeValue);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "GetSpeedBasedDuration", _m_GetSpeedBasedDuration);
-			Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "EvaluateAndApply", _m_EvaluateAndApply);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "Reset", _m_Reset);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetFrom", _m_SetFrom);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "ConvertToStartValue", _m_ConvertToStartValue);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetRelativeEndValue", _m_SetRelativeEndValue);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "SetChangeValue", _m_SetChangeValue);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetSpeedBasedDuration", _m_GetSpeedBasedDuration);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "EvaluateAndApply", _m_EvaluateAndApply);
 			
 			
 			Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);

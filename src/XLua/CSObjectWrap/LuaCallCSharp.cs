@@ -26,9 +26,7 @@ namespace XLua.CSObjectWrap
             // Every name registered with -4 goes into the same class-table slot on the stack, so
             // nothing may be pushed or popped between these calls and EndClassRegister.
             Utils.RegisterObject(L, translator, -4, "None", eServerState.None);
-            // Scripts reading "Fine" get the same value as "None", so the two compare equal on the
-            // Lua side.
-            Utils.RegisterObject(L, translator, -4, "Fine", eServerState.None);
+            Utils.RegisterObject(L, translator, -4, "Fine", eServerState.Fine);
             Utils.RegisterObject(L, translator, -4, "LineUp", eServerState.LineUp);
             Utils.RegisterObject(L, translator, -4, "Refuse", eServerState.Refuse);
             Utils.RegisterObject(L, translator, -4, "Maintenance", eServerState.Maintenance);
@@ -73,8 +71,7 @@ namespace XLua.CSObjectWrap
 				}
                 else if(LuaAPI.xlua_is_eq_str(L, 1, "Fine")) 
 				{
-                    // "Fine" gives the same value as "None", matching the registered table.
-                    translator.PusheServerState(L, eServerState.None);
+                    translator.PusheServerState(L, eServerState.Fine);
 				}
                 else if(LuaAPI.xlua_is_eq_str(L, 1, "LineUp")) 
 				{

@@ -1,0 +1,7 @@
+public enum eReportType
+{
+    None = 0,
+    BeforeLogin = 1,
+    AfterLogin = 2,
+    ErrorLog = 3,
+}

@@ -1,0 +1,5 @@
+public enum eSex
+{
+    Male = 1,
+    Female = 2,
+}
