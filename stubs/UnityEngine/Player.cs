@@ -428,10 +428,11 @@ namespace UnityEngine
             foreach (Assembly a in assemblies)
             {
                 found = a.GetType(name, false);
-                if (found != null)
+                if (found != null && typeof(Component).IsAssignableFrom(found))
                 {
                     break;
                 }
+                found = null;
             }
             for (int i = 0; found == null && i < assemblies.Length; i++)
             {
@@ -446,7 +447,7 @@ namespace UnityEngine
                 }
                 foreach (Type t in types)
                 {
-                    if (t != null && t.Name == name && (found == null || !typeof(Component).IsAssignableFrom(found)))
+                    if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t))
                     {
                         found = t;
                     }

@@ -1,0 +1,62 @@
+using System;
+using UnityEngine;
+
+namespace GameTests
+{
+    /// <summary>
+    /// Boots the game the way the player example does: a fresh scene with the VH515 object, then frames
+    /// until the game is initialised.
+    /// </summary>
+    public static class GameBoot
+    {
+        /// <summary>What the game logged since the last Start.</summary>
+        public static readonly System.Collections.Generic.List<string> Logs = new System.Collections.Generic.List<string>();
+
+        static GameBoot()
+        {
+            Application.logMessageReceivedThreaded += (text, stack, type) => { lock (Logs) Logs.Add(type + ": " + text); };
+        }
+
+        public static void Start()
+        {
+            Quit();
+            Player.Reset();
+            Logs.Clear();
+            Game.Instance = new Game();
+            new GameObject("VH515").AddComponent<VH515>();
+            Assert(() => Game.Instance.IsInit(), 300, "the game did not finish booting");
+        }
+
+        /// <summary>Ends the running game as the player does on quit.</summary>
+        public static void Quit()
+        {
+            Player.Quit();
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Player.Frame();
+            }
+        }
+
+        /// <summary>Runs frames until the condition holds; fails after maxFrames.</summary>
+        public static void Assert(Func<bool> condition, int maxFrames, string what)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++)
+            {
+                Player.Frame();
+                System.Threading.Thread.Sleep(1);
+            }
+            Xunit.Assert.True(condition(), what);
+        }
+
+        /// <summary>Runs Lua through the game's XLuaManager and returns its first result.</summary>
+        public static object Lua(string chunk)
+        {
+            object[] r = XLuaManager.Instance.DoString(chunk);
+            return r == null || r.Length == 0 ? null : r[0];
+        }
+    }
+}
