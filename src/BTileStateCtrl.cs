@@ -63,6 +63,12 @@ public class BTileStateCtrl : MonoBehaviour
             lastLastState = curState;
         }
         curState = _showType;
+
+        // The tile shows the material of its show type, when sResMatList has one for it.
+        if (m_MeshRender != null && _showType >= 0 && _showType < sResMatList.Count)
+        {
+            m_MeshRender.material = sResMatList[_showType];
+        }
     }
 
     //撒豆子用

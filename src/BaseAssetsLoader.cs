@@ -199,7 +199,7 @@ public abstract class BaseAssetsLoader
         //分辨率处理
         if (ScreenAutoAdjust.Instance.mode == ScreenAdjustMode.M_16_9)
         {
-            if (CheckResources(path + "169", typeGameObject))
+            if (CheckResources(path + "169.prefab", typeGameObject))
             {
                 uiFullPath = path + "169";
             }
@@ -210,7 +210,7 @@ public abstract class BaseAssetsLoader
         }
         else if (ScreenAutoAdjust.Instance.mode == ScreenAdjustMode.M_16_12)
         {
-            if (CheckResources(path + "1612", typeGameObject))
+            if (CheckResources(path + "1612.prefab", typeGameObject))
             {
                 uiFullPath = path + "1612";
             }

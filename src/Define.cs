@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Static settings of the client. Addresses are settings with this machine as default; the host or
-/// a test may set the fields, or the environment variables GAME_SERVER_HOST, GAME_SERVER_PORT and
-/// GAME_WEB_ROOT before the first use.
+/// a test may set the fields, or the environment variables GAME_SERVER_HOST, GAME_SERVER_PORT,
+/// GAME_WEB_ROOT and GAME_USE_ADDRESSABLES (1) before the first use.
 /// </summary>
 public static class Define
 {
@@ -16,6 +16,9 @@ public static class Define
 
     /// <summary>Web API root with no trailing slash.</summary>
     public static string WEB_ROOT = Environment.GetEnvironmentVariable("GAME_WEB_ROOT") ?? "http://127.0.0.1:8080";
+
+    /// <summary>Content (ResourcesManager.loader) comes from Addressables, preloaded by UpdateResUI, instead of Resources.</summary>
+    public static bool UseAddressables = Environment.GetEnvironmentVariable("GAME_USE_ADDRESSABLES") == "1";
 
     /// <summary>Folder of the Lua scripts (*.lua.txt) under Resources.</summary>
     public static string luaTxtDirName = "Lua";

@@ -163,9 +163,6 @@ public class EHeroAtorCtrl : MonoBehaviour
         if (m_needHandleStateLst.Count > 0)
             HandleStateQue();
 
-        if (!m_isNeedWalkX && !m_isNeedWalkY)
-            return;
-
         if(m_isNeedRotateY)
         {
             // localEulerAngles comes back in the 0 to 360 range, so the target must be given in
@@ -195,15 +192,19 @@ public class EHeroAtorCtrl : MonoBehaviour
             transform.localEulerAngles = new Vector3(rotateY.x, dY, rotateY.z);
         }
 
+        if (!m_isNeedWalkX && !m_isNeedWalkY)
+            return;
+
         if (m_isNeedWalkX)
         {
             // Speed is taken as a magnitude times 4. Its sign picks the direction, and zero falls
-            // to the negative branch.
+            // to the negative branch. The walk is in the parent's space, the space of the arrival
+            // test, whichever way the actor faces.
             var walkSpeed = Mathf.Abs(m_walkSpeedX) * 4;
 
             if(m_walkSpeedX > 0)
             {
-                transform.Translate(Vector3.right * walkSpeed * Time.deltaTime);
+                transform.localPosition += Vector3.right * walkSpeed * Time.deltaTime;
                 var posX = transform.localPosition.x;
                 if(posX > m_walkTargetX)
                 {
@@ -212,12 +213,12 @@ public class EHeroAtorCtrl : MonoBehaviour
                     m_isNeedWalkX = false;
                 }
 
-                var state = posX > m_walkTargetX ? eHeroState.idle : eHeroState.walk;
+                var state = m_isNeedWalkX || m_isNeedWalkY ? eHeroState.walk : eHeroState.idle;
                 SetState((int)state);
             }
             else
             {
-                transform.Translate(Vector3.left * walkSpeed * Time.deltaTime);
+                transform.localPosition += Vector3.left * walkSpeed * Time.deltaTime;
                 var posX = transform.localPosition.x;
                 if (posX < m_walkTargetX)
                 {
@@ -226,7 +227,7 @@ public class EHeroAtorCtrl : MonoBehaviour
                     m_isNeedWalkX = false;
                 }
 
-                var state = posX < m_walkTargetX ? eHeroState.idle : eHeroState.walk;
+                var state = m_isNeedWalkX || m_isNeedWalkY ? eHeroState.walk : eHeroState.idle;
                 SetState((int)state);
             }
         }
@@ -237,7 +238,7 @@ public class EHeroAtorCtrl : MonoBehaviour
 
             if (m_walkSpeedY > 0)
             {
-                transform.Translate(Vector3.up * walkSpeed * Time.deltaTime);
+                transform.localPosition += Vector3.up * walkSpeed * Time.deltaTime;
                 var posY = transform.localPosition.y;
                 if (posY > m_walkTargetY)
                 {
@@ -246,12 +247,12 @@ public class EHeroAtorCtrl : MonoBehaviour
                     m_isNeedWalkY = false;
                 }
 
-                var state = posY > m_walkTargetY ? eHeroState.idle : eHeroState.walk;
+                var state = m_isNeedWalkX || m_isNeedWalkY ? eHeroState.walk : eHeroState.idle;
                 SetState((int)state);
             }
             else
             {
-                transform.Translate(Vector3.down * walkSpeed * Time.deltaTime);
+                transform.localPosition += Vector3.down * walkSpeed * Time.deltaTime;
                 var posX = transform.localPosition.y;
                 if (posX < m_walkTargetY)
                 {
@@ -260,7 +261,7 @@ public class EHeroAtorCtrl : MonoBehaviour
                     m_isNeedWalkY = false;
                 }
 
-                var state = posX < m_walkTargetY ? eHeroState.idle : eHeroState.walk;
+                var state = m_isNeedWalkX || m_isNeedWalkY ? eHeroState.walk : eHeroState.idle;
                 SetState((int)state);
             }
         }

@@ -29,6 +29,18 @@ public class EHeroStateMachine : MonoBehaviour
     private readonly Dictionary<eHeroState, Spine.Animation> m_stateAnims = new Dictionary<eHeroState, Spine.Animation>();
     private Spine.TrackEntry m_handleEntry;
 
+    // The actor starts in its enter state (EHeroAtorCtrl.Awake): its clip plays first, and idle is
+    // queued to follow once it has ended.
+    void Start()
+    {
+        var owner = GetComponent<EHeroAtorCtrl>();
+        if (owner != null && skeletonAnimation != null)
+        {
+            PlayAnimationForState(eHeroState.enter, 0, owner);
+            owner.InitStateIdle();
+        }
+    }
+
     public void InitAnimationFromCfg(ModelCfg cfg)
     {
         m_stateAnims.Clear();

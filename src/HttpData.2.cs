@@ -25,9 +25,8 @@ public partial class HttpData
     /// </summary>
     public static Coroutine Get(string url, SuccessCallback successCallback, HttpCommon.FailCallback failCallback, bool cache = false)
     {
-        // Stays 0 when the answer comes from the cache, because startCallback only runs before a
-        // real request, so cost is then the whole timestamp.
-        long start = 0;
+        // Taken now for a cache hit; startCallback takes it again just before a real request.
+        long start = HttpCommon.GetTimestamp();
         return CoroutineManager.StartCoroutine(Query(url, (UnityWebRequest webRequest) =>
         {
             if (webRequest.isNetworkError || webRequest.isHttpError)
@@ -122,7 +121,7 @@ public partial class HttpData
                 }
             }
         }
-        // Runs only when the network is used, so a cache hit never sets a start time.
+        // Runs only when the network is used; on a cache hit the caller keeps its own start time.
         startCallback?.Invoke();
         UnityWebRequest unityWebRequest = (form == null) ? UnityWebRequest.Get(url) : UnityWebRequest.Post(url, form);
         unityWebRequest.downloadHandler = new DownloadHandlerBuffer();

@@ -47,6 +47,11 @@ public class Loading
 
     public void StepAdd(int _stepOffset = 1)
     {
+        // A step after the end (a late data message) is dropped, so End and LoadingFinished run once.
+        if (!this.m_isLoading)
+        {
+            return;
+        }
         this.m_stepCur += _stepOffset;
         if (m_stepCur >= m_stepMax)
         {

@@ -51,6 +51,11 @@ public class LoadingMulte
 
     public void StepAdd(int _stepOffset = 1)
     {
+        // A step after the end (a late data message) is dropped, so End and LoadingFinished run once.
+        if (!m_isLoading)
+        {
+            return;
+        }
         m_loading1.m_stepCur += _stepOffset;
         // Both players share max and offsets, so the call that fills them calls End twice and
         // meets its count.

@@ -22,17 +22,14 @@ public class LoadingMulteUI : UIBase
         txtProcess2 = sdProcess2.transform.Find("Text").GetComponent<Text>();
     }
 
-    private void Start()
+    // Runs on every show (not only the first, as Start would), so a reused panel feeds its steps again.
+    private void OnEnable()
     {
         UpdateProcess(0,0);
         tempStep = 0;
         // Started by name, so the string must match the method; 100 matches the scene steps in
         // LoadingMulte.Start.
         StartCoroutine("VirtualLoadSceneProcess", 100);
-    }
-
-    private void OnEnable()
-    {
         Inform<int, int, long>.Listen(eInfomId.LoadingPlayersStart, OnLoadingStartPlayer);
     }
 

@@ -16,7 +16,8 @@ public class LoadingUI : UIBase
         txtProcess = sdProcess.transform.Find("Text").GetComponent<Text>();
     }
 
-    private void Start()
+    // Runs on every show (not only the first, as Start would), so a reused panel feeds its steps again.
+    private void OnEnable()
     {
         // Shows the tip and an empty bar until Loading reports a max.
         UpdateProcess(0,0);

@@ -50,8 +50,7 @@ public class Net
         {
             Connect();
         }
-        // A connect that completed at once raises no event, so a connected socket without a reader
-        // gets one here.
+        // A connected socket without a reader gets one here, and what was queued is sent.
         if (IsConnected())
         {
             StartReader();

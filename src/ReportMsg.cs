@@ -5,7 +5,8 @@ using UnityEngine;
 /// </summary>
 public class ReportMsg
 {
-    public static readonly string ADDR = "192.168.0.200:8084";
+    // A setting with this machine as default (env GAME_REPORT_ADDR), host:port with no scheme.
+    public static readonly string ADDR = System.Environment.GetEnvironmentVariable("GAME_REPORT_ADDR") ?? "127.0.0.1:8084";
     public eReportType m_Type;
     public eReportMsgID m_MsgID;
     public string m_openid;

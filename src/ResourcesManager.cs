@@ -6,16 +6,11 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 /// <summary>
 /// Owns the two asset loaders and the Addressables caches that AddressableLoader fills.
 /// `loader` serves game content: Resources by default, the Addressables preload when
-/// UseAddressables is set. `resourcesLoader` always serves the assets built into the app.
+/// Define.UseAddressables is set. `resourcesLoader` always serves the assets built into the app.
 /// </summary>
 public class ResourcesManager
 {
     public static readonly ResourcesManager Instance = new ResourcesManager();
-
-    /// <summary>
-    /// Setting: content comes from Addressables (preloaded by UpdateResUI) instead of Resources.
-    /// </summary>
-    public static bool UseAddressables = false;
 
     public class GroupConfig
     {
@@ -37,7 +32,7 @@ public class ResourcesManager
     {
         get
         {
-            if (!UseAddressables)
+            if (!Define.UseAddressables)
             {
                 return resourcesLoader;
             }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts frames since Start; OnGUI draws nothing, so the interval, quality and draw-toggle fields
-/// are never read here.
+/// Counts frames and works out the frame rate each f_UpdateInterval; OnGUI shows it while
+/// SwitchDrawInGUI has drawing on. The quality fields are never read here.
 /// </summary>
 public class ShowFPS : MonoBehaviour
 {
@@ -35,10 +35,21 @@ public class ShowFPS : MonoBehaviour
 
     void OnGUI()
     {
+        if (mb_bDrawInGUI)
+        {
+            GUI.Label(new Rect(10, 10, 200, 30), "FPS:" + f_Fps.ToString("f2"));
+        }
     }
     
     void Update()
     {
         this.i_Frames++;
+        float now = Time.realtimeSinceStartup;
+        if (now > f_LastInterval + f_UpdateInterval)
+        {
+            f_Fps = i_Frames / (now - f_LastInterval);
+            i_Frames = 0;
+            f_LastInterval = now;
+        }
     }
 }

@@ -271,7 +271,9 @@ public class UIManager : MonoBehaviour
 
     public void MoveRootUp(Transform _Tf1, Transform _Tf2)
     {
-        _Tf1.SetSiblingIndex(_Tf2.GetSiblingIndex() + 1);
+        // Moving _Tf1 from before _Tf2 shifts _Tf2 down by one first.
+        int idx = _Tf2.GetSiblingIndex();
+        _Tf1.SetSiblingIndex(_Tf1.GetSiblingIndex() < idx ? idx : idx + 1);
     }
 
     #region Lua

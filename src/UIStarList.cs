@@ -15,7 +15,7 @@ public class UIStarList : MonoBehaviour
         Refresh(0);
     }
 
-    public void Refresh(int star)
+    public virtual void Refresh(int star)
     {
         // All stars are hidden first. Values outside 1 to 3 leave them all hidden.
         m_imgStar1.gameObject.SetActive(false);
@@ -28,10 +28,11 @@ public class UIStarList : MonoBehaviour
                 m_imgStar1.gameObject.SetActive(true);
                 break;
             case 2:
+                m_imgStar1.gameObject.SetActive(true);
                 m_imgStar2.gameObject.SetActive(true);
                 break;
-            // 3 shows star 2 and star 3. 2 shows only star 2.
             case 3:
+                m_imgStar1.gameObject.SetActive(true);
                 m_imgStar2.gameObject.SetActive(true);
                 m_imgStar3.gameObject.SetActive(true);
                 break;

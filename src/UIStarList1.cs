@@ -6,11 +6,11 @@ public class UIStarList1 : UIStarList
     public Image m_imgStar5;
     void Awake()
     {
-        base.Awake();
         m_imgStar4 = transform.Find("imgStar4").GetComponent<Image>();
         m_imgStar5 = transform.Find("imgStar5").GetComponent<Image>();
+        base.Awake();
     }
-    public void Refresh(int _count)
+    public override void Refresh(int _count)
     {
         // Stars 4 and 5 are hidden first, so a smaller count after a larger one leaves neither
         // showing.

@@ -11,9 +11,10 @@ public class UpdateResUI : UIBase
 {
     /// <summary>
     /// The content preloaded under Addressables: each path stands for its folder's group (the
-    /// files directly in it). These are the folders the code loads from; a view may list more.
+    /// files in it and its sub-folders, so no path may lie inside another). These are the folders
+    /// the code loads from; a view may list more.
     /// </summary>
-    public List<string> m_preloadPaths = new List<string> { "Prefab/UI", "Prefab/UI/Unit", "Prefab/UI/Widget", "Prefab/Common", "TextAsset/Config/CJson", "Texture/Bg", "Image/UI", "Materials/Battle", "Sound" };
+    public List<string> m_preloadPaths = new List<string> { "Prefab", "TextAsset/Config/CJson", "Texture/Bg", "Image/UI", "Materials/Battle", "Sound", "Spine" };
 
     private Slider m_sdProcess;
     private Text m_txtProcess;

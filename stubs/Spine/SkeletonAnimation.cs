@@ -7,7 +7,8 @@ using UnityEngine;
 namespace Spine.Unity
 {
     // The asset file (<name>_SkeletonData.asset under Resources) is plain JSON naming the skeleton's
-    // animations and their durations in seconds, e.g. {"animations":{"idle":1.0,"attack1":0.8}}.
+    // animations and their durations in seconds, e.g. {"animations":{"idle":1.0,"attack1":0.8}}. An empty
+    // file is an asset without its skeleton source: GetSkeletonData gives null, as Spine does then.
     public class SkeletonDataAsset : UnityEngine.Object
     {
         private SkeletonData m_skeletonData;
@@ -17,8 +18,12 @@ namespace Spine.Unity
             try
             {
                 string text = File.ReadAllText(file);
+                if (string.IsNullOrWhiteSpace(text))
+                {
+                    return;
+                }
                 var data = new SkeletonData();
-                JObject json = string.IsNullOrWhiteSpace(text) ? new JObject() : JObject.Parse(text);
+                JObject json = JObject.Parse(text);
                 if (json["animations"] is JObject animations)
                 {
                     foreach (JProperty p in animations.Properties())

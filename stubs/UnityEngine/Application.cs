@@ -88,6 +88,19 @@ namespace UnityEngine
             Debug.Log("OpenURL: " + url);
         }
 
+        // For Player.Reset: the log handlers of destroyed objects go with them (a stale one could log forever).
+        internal static void DropObjectHandlers()
+        {
+            foreach (Delegate d in logMessageReceived?.GetInvocationList() ?? new Delegate[0])
+            {
+                if (d.Target is Object) logMessageReceived -= (LogCallback)d;
+            }
+            foreach (Delegate d in logMessageReceivedThreaded?.GetInvocationList() ?? new Delegate[0])
+            {
+                if (d.Target is Object) logMessageReceivedThreaded -= (LogCallback)d;
+            }
+        }
+
         internal static void Log(string condition, string stackTrace, LogType type)
         {
             logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);

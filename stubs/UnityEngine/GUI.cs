@@ -9,11 +9,12 @@ namespace UnityEngine
         {
             public Rect position;
             public Texture image;
+            public string text;
             public Color color;
             public Matrix4x4 matrix;
         }
 
-        // Stand-in only: what DrawTexture was asked to draw in the current frame (cleared as a frame starts).
+        // Stand-in only: what DrawTexture and Label were asked to draw in the current frame (cleared as a frame starts).
         public static readonly List<DrawCall> drawCalls = new List<DrawCall>();
 
         public static Color color = Color.white;
@@ -28,6 +29,11 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image)
         {
             drawCalls.Add(new DrawCall { position = position, image = image, color = color, matrix = matrix });
+        }
+
+        public static void Label(Rect position, string text)
+        {
+            drawCalls.Add(new DrawCall { position = position, text = text, color = color, matrix = matrix });
         }
     }
 

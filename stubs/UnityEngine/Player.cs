@@ -486,6 +486,7 @@ namespace UnityEngine
             Resources.ClearCache();
             SceneManager.ResetState();
             PlayerPrefs.Unload();
+            Application.DropObjectHandlers();
         }
 
         // The player's shutdown: OnApplicationQuit to every active behaviour, then every object goes (OnDisable, OnDestroy).

@@ -32,6 +32,7 @@ namespace XLua
 
         readonly Dictionary<Type, Action<IntPtr>> wrapLoaders = new Dictionary<Type, Action<IntPtr>>();
         readonly Dictionary<Type, int> metaRefs = new Dictionary<Type, int>();
+        readonly Dictionary<Type, int> methodRefs = new Dictionary<Type, int>();
         readonly Dictionary<Type, int> classRefs = new Dictionary<Type, int>();
         readonly Dictionary<(Type, string, bool), object> members = new Dictionary<(Type, string, bool), object>();
         readonly List<MethodGroup> groups = new List<MethodGroup>();
@@ -57,8 +58,22 @@ namespace XLua
             KLua s = S(L);
             if (!metaRefs.ContainsKey(t))
             {
+                Type[] wrapped = t.GetInterfaces().Where(i => { LoadWrapper(L, i); return methodRefs.ContainsKey(i); }).ToArray();
                 s.NewTable();
                 s.NewTable();
+                // A type without a wrapper takes the methods its interfaces' wrappers register (ICurrencyBehavior's on a Coin).
+                foreach (Type i in wrapped)
+                {
+                    s.RawGetInteger(LuaRegistry.Index, methodRefs[i]);
+                    s.PushNil();
+                    while (s.Next(-2))
+                    {
+                        s.PushCopy(-2);
+                        s.Insert(-2);
+                        s.RawSet(-5);
+                    }
+                    s.Pop(1);
+                }
                 s.NewTable();
                 s.NewTable();
                 FinishObjectMeta(L, t);
@@ -131,6 +146,11 @@ namespace XLua
                     PushFunction(L, operatorFn, 1);
                     s.RawSet(meta);
                 }
+            }
+            if (t.IsInterface)
+            {
+                s.PushCopy(meta + 1);
+                methodRefs[t] = s.Ref(LuaRegistry.Index);
             }
             s.PushCopy(meta);
             metaRefs[t] = s.Ref(LuaRegistry.Index);

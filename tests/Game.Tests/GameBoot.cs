@@ -9,19 +9,29 @@ namespace GameTests
     /// </summary>
     public static class GameBoot
     {
-        /// <summary>What the game logged since the last Start.</summary>
-        public static readonly System.Collections.Generic.List<string> Logs = new System.Collections.Generic.List<string>();
+        static readonly System.Collections.Generic.List<string> logs = new System.Collections.Generic.List<string>();
+
+        /// <summary>A copy of what the game logged since the last Start (the socket's thread logs too).</summary>
+        public static System.Collections.Generic.List<string> Logs
+        {
+            get { lock (logs) return new System.Collections.Generic.List<string>(logs); }
+        }
+
+        public static void ClearLogs()
+        {
+            lock (logs) logs.Clear();
+        }
 
         static GameBoot()
         {
-            Application.logMessageReceivedThreaded += (text, stack, type) => { lock (Logs) Logs.Add(type + ": " + text); };
+            Application.logMessageReceivedThreaded += (text, stack, type) => { lock (logs) logs.Add(type + ": " + text); };
         }
 
         public static void Start()
         {
             Quit();
             Player.Reset();
-            Logs.Clear();
+            ClearLogs();
             Game.Instance = new Game();
             new GameObject("VH515").AddComponent<VH515>();
             Assert(() => Game.Instance.IsInit(), 300, "the game did not finish booting");

@@ -32,6 +32,7 @@ namespace UnityEngine.UI
             base.Start();
           
             m_Img = this.gameObject;
+            m_InitPos = this.transform.localPosition;
         }
         protected override void OnDisable()
         {

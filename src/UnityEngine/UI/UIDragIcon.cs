@@ -33,6 +33,7 @@ namespace UnityEngine.UI
             m_Img = transform.GetComponent<Image>();
             // The color is captured once at Start, and ResetUI restores this value.
             m_InitColor = m_Img.color;
+            m_InitPos = this.transform.localPosition;
         }
         protected override void OnDisable()
         {

@@ -1,5 +1,6 @@
 // Stand-in for the Addressables package's Addressables class: plain, not the engine. It serves the Resources root:
-// an address is a file's path under it with its extension, a group key names a folder and lists the files in it.
+// an address is a file's path under it with its extension, a group key names a folder and lists the files in it
+// and in its sub-folders, as an Addressables folder entry does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -80,7 +81,7 @@ namespace UnityEngine.AddressableAssets
             return asset;
         }
 
-        // An address gives its own location; a group key gives the files directly in its folder, sorted.
+        // An address gives its own location; a group key gives the files in its folder and sub-folders, sorted.
         private static IList<IResourceLocation> Locate(string key)
         {
             List<IResourceLocation> locations = new List<IResourceLocation>();
@@ -99,7 +100,7 @@ namespace UnityEngine.AddressableAssets
             {
                 return locations;
             }
-            foreach (string file in Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal))
+            foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
             {
                 string name = Path.GetFileName(file);
                 if (!name.StartsWith(".") && !name.EndsWith(".meta"))
@@ -173,6 +174,11 @@ namespace UnityEngine.AddressableAssets
                     return typeof(RuntimeAnimatorController);
                 case ".shader":
                     return typeof(Shader);
+                case ".asset":
+                    // A Spine asset, known by the names Spine's export gives its files.
+                    return address.EndsWith("_SkeletonData.asset") ? typeof(Spine.Unity.SkeletonDataAsset)
+                        : address.EndsWith("_Atlas.asset") ? typeof(Spine.Unity.SpineAtlasAsset)
+                        : address.Contains("/ReferenceAssets/") ? typeof(Spine.Unity.AnimationReferenceAsset) : typeof(Object);
                 default:
                     return typeof(Object);
             }

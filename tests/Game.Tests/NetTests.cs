@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace GameTests
+{
+    /// <summary>The game and the game server stand-in on loopback: Net, Message, SocketClient, InformMainThread.</summary>
+    public class NetTests : IDisposable
+    {
+        private readonly string m_savedHost = Define.ServerHost;
+        private readonly int m_savedPort = Define.ServerPort;
+        private readonly ConcurrentQueue<byte[]> m_frames = new ConcurrentQueue<byte[]>();
+        private Server m_server;
+        private int m_accepted;
+        private int m_closed;
+
+        private void StartServer()
+        {
+            m_server = new Server(0, 0);
+            m_server.Accepted += id => Interlocked.Increment(ref m_accepted);
+            m_server.Received += (id, body) => m_frames.Enqueue(body);
+            m_server.Closed += id => Interlocked.Increment(ref m_closed);
+            Define.ServerHost = "127.0.0.1";
+            Define.ServerPort = m_server.Port;
+        }
+
+        private void BootConnected()
+        {
+            StartServer();
+            GameBoot.Start();
+            GameBoot.Assert(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, 3000, "the game did not connect");
+        }
+
+        private static byte[] GameCmd(int cmd, string payload)
+        {
+            byte[] bytes = payload.Select(c => (byte)c).ToArray();
+            return Server.Body(Server.GAME_CMD, cmd, bytes.Length).Concat(bytes).ToArray();
+        }
+
+        private static bool Logged(string text)
+        {
+            lock (GameBoot.Logs)
+            {
+                return GameBoot.Logs.Any(l => l.Contains(text));
+            }
+        }
+
+        public void Dispose()
+        {
+            GameBoot.Quit();
+            m_server?.Dispose();
+            Define.ServerHost = m_savedHost;
+            Define.ServerPort = m_savedPort;
+        }
+
+        [Fact]
+        public void LuaMessagesReachTheServerAsFramesAndTheirEchoesReachMsgRouterDispatch()
+        {
+            BootConnected();
+            GameBoot.Lua(@"H5got = {}
+                local function keep(bytes, cmd) H5got[#H5got + 1] = cmd .. ':' .. bytes end
+                MsgRouter.Register(7, keep)
+                MsgRouter.Register(8, keep)
+                CS.XLuaManager.Instance:SendLuaMsg(7, 'a\0\255b')
+                CS.XLuaManager.Instance:SendLuaMsg(8, '')
+                CS.XLuaManager.Instance:SendLuaMsg(7, 'xyz')");
+            GameBoot.Assert(() => Convert.ToInt32(GameBoot.Lua("return #H5got")) == 3, 3000, "the echoes did not reach MsgRouter");
+            Assert.Equal(new[] { GameCmd(7, "a\0\u00ffb"), GameCmd(8, ""), GameCmd(7, "xyz") }, m_frames.ToArray());
+            Assert.Equal(true, GameBoot.Lua(@"return H5got[1] == '7:a\0\255b' and H5got[2] == '8:' and H5got[3] == '7:xyz'"));
+        }
+
+        [Fact]
+        public void ACheckAskFromTheServerIsAnswered()
+        {
+            BootConnected();
+            m_server.SendCheckAsk();
+            GameBoot.Assert(() => m_frames.Any(f => f.SequenceEqual(Server.Body(Server.COMCMD_CHECK_ANSWER))), 3000, "no check answer");
+        }
+
+        /// <summary>The player tells the tip view of a focus loss and its regain; the reconnect tip comes up.</summary>
+        private static TipChoiceUnit ReconnectTipAfterFocusRegained()
+        {
+            GameObject tips = UIManager.Instance.m_NodeTip.gameObject;
+            tips.SendMessage("OnApplicationFocus", false);
+            tips.SendMessage("OnApplicationFocus", true);
+            TipChoiceUnit tip = tips.transform.Find("NodeChoice").GetComponentsInChildren<TipChoiceUnit>(false).FirstOrDefault();
+            Assert.True(tip != null, "no reconnect tip");
+            return tip;
+        }
+
+        private static void Click(Component button)
+        {
+            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        [Fact]
+        public void WithoutServerTheFailureReachesCSharpAndLuaOnTheMainThreadAndTheReconnectTipReconnects()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Define.ServerPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            int mainThread = Environment.CurrentManagedThreadId;
+            ConcurrentQueue<int> csThreads = new ConcurrentQueue<int>();
+            Action onFailed = () => csThreads.Enqueue(Environment.CurrentManagedThreadId);
+            Inform.Listen(eInfomId.NetConnectFailed, onFailed);
+            try
+            {
+                GameBoot.Start();
+                GameBoot.Assert(() => csThreads.Count == 1, 3000, "the failure did not reach C#");
+                int frame = Player.FrameCount;
+                GameBoot.Frames(5);
+                Assert.Equal(frame + 5, Player.FrameCount);
+                Assert.False(Game.Instance.GetNet().IsConnected());
+
+                // Yes on the tip with still nothing listening: the failure reaches Lua as well.
+                GameBoot.Lua(@"H5failed = nil
+                    LuaGame.inform:Listen('NetConnectFailed', function() H5failed = CS.System.Environment.CurrentManagedThreadId end)");
+                Click(ReconnectTipAfterFocusRegained().m_BtnYes);
+                GameBoot.Assert(() => GameBoot.Lua("return H5failed") != null, 3000, "the failure did not reach Lua");
+                Assert.Equal(mainThread, Convert.ToInt32(GameBoot.Lua("return H5failed")));
+                Assert.Equal(new[] { mainThread, mainThread }, csThreads.ToArray());
+
+                StartServer();
+                TipChoiceUnit tip = ReconnectTipAfterFocusRegained();
+                Click(tip.m_BtnYes);
+                GameBoot.Assert(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, 3000, "the tip did not reconnect");
+                Assert.False(tip.gameObject.activeSelf);
+            }
+            finally
+            {
+                Inform.Cancel(eInfomId.NetConnectFailed, onFailed);
+            }
+        }
+
+        [Fact]
+        public void FramesLongerThanMsgLenMaxAreRefusedWithTheCodesLogAndTheGameGoesOn()
+        {
+            BootConnected();
+            GameBoot.Lua($@"H5got = nil
+                MsgRouter.Register(9, function(bytes) H5got = bytes end)
+                CS.XLuaManager.Instance:SendLuaMsg(9, string.rep('x', {Message.MSG_LEN_MAX}))
+                CS.XLuaManager.Instance:SendLuaMsg(9, 'ok')");
+            GameBoot.Assert(() => "ok".Equals(GameBoot.Lua("return H5got")), 3000, "the message after the refused one was not echoed");
+            Assert.True(Logged("[Error] m_sock.Send, msgLen > " + Message.MSG_LEN_MAX), "no send refusal logged");
+            Assert.Equal(new[] { GameCmd(9, "ok") }, m_frames.ToArray());
+
+            m_server.Broadcast(new byte[Message.MSG_LEN_MAX + 1]);
+            GameBoot.Assert(() => m_closed == 1, 3000, "the refused frame did not end the connection");
+            Assert.True(Logged("[Error] m_sock.Receive, msgLen" + (Message.MSG_LEN_MAX + 1)), "no receive refusal logged");
+            int frame = Player.FrameCount;
+            GameBoot.Frames(5);
+            Assert.Equal(frame + 5, Player.FrameCount);
+            Assert.False(Game.Instance.GetNet().IsConnected());
+        }
+
+        [Fact]
+        public void GameDisposeClosesTheConnection()
+        {
+            BootConnected();
+            GameBoot.Quit();
+            Assert.True(Logged("Game.Dispose()."));
+            Assert.True(SpinWait.SpinUntil(() => m_closed == 1, 5000), "the server did not see the connection close");
+        }
+    }
+}
