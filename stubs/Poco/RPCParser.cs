@@ -57,15 +57,15 @@ public class RPCParser
         }
     }
 
-    // idAction is the request id (a new one is made when it is null); parameters are the request's params.
-    public string formatRequest(string method, object idAction, List<object> parameters = null)
+    // A request with a new id; its params are parametersFormat when given, else parameters.
+    public string formatRequest(string method, object parameters, List<object> parametersFormat = null)
     {
         var request = new Dictionary<string, object>
         {
             { "jsonrpc", "2.0" },
             { "method", method },
-            { "params", parameters ?? new List<object>() },
-            { "id", idAction ?? ++m_nextId },
+            { "params", (object)parametersFormat ?? parameters ?? new List<object>() },
+            { "id", ++m_nextId },
         };
         return JsonConvert.SerializeObject(request);
     }

@@ -277,10 +277,16 @@ namespace UnityEngine
         }
     }
 
+    // The cache of downloaded asset bundles: the folder UnityCache under temporaryCachePath.
     public static class Caching
     {
         public static bool ClearCache()
         {
+            string path = Path.Combine(Application.temporaryCachePath, "UnityCache");
+            if (Directory.Exists(path))
+            {
+                Directory.Delete(path, true);
+            }
             return true;
         }
     }

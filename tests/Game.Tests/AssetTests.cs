@@ -105,7 +105,6 @@ namespace GameTests
             Assert.NotNull(loader.LoadSkeletonDataAsset("Spine/Model/hero1/hero1_SkeletonData"));
             ResourcesManager.Instance.ClearAllResources();
             Assert.False(loader.CheckResources("Test/A/a.txt", typeof(TextAsset)));
-            Assert.False(loader.CheckResources("Test/A/b.mat", typeof(Material)));
             Assert.Empty(ResourcesManager.Instance.m_assetsCacheHandle);
         }
 

@@ -147,7 +147,7 @@ namespace GameTests
                 tip:getAttr('name'), tip:getAttr('type'), tip:getAttr('components').Count, b:getAttr('type'), b:getAttr('clickable'), node:getAttr('clickable'))"));
 
             // A request runs the method added from Lua; an unknown method, a failing one and bad JSON give errors.
-            Assert.Equal("5 7 -32601 8 -32000 9 -32700 Add 10 4 5 1 0", Lua(@"
+            Assert.Equal("5 7 -32601 8 -32000 9 -32700 Add 1 4 5 2 0", Lua(@"
             local rpc, json = CS.RPCParser(), require('rapidjson')
             rpc:addRpcMethod('Add', function(p) return p[0] + p[1] end)
             rpc:addRpcMethod('Boom', function(p) error('boom') end)

@@ -158,15 +158,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             }
         }
 
-        public bool IsDone
-        {
-            get
-            {
-                AddressableOperation.Check(op);
-                return op.done;
-            }
-        }
-
         public AsyncOperationStatus Status
         {
             get
