@@ -116,13 +116,6 @@ public class Net
     private void Connect()
     {
         m_isLoop = true;
-        // A failed connect is reported through InformMainThread from the socket thread.
-        if (InformMainThread.Instance == null)
-        {
-            GameObject go = new GameObject("InformMainThread");
-            go.AddComponent<InformMainThread>();
-            UnityEngine.Object.DontDestroyOnLoad(go);
-        }
         Debug.Log("[Net] connecting " + Define.ServerHost + ":" + Define.ServerPort);
         m_server.ConnectAsync();
     }

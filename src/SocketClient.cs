@@ -82,12 +82,11 @@ public class SocketClient
         m_asyncConnect.RemoteEndPoint = m_Ipe;
 
         // ConnectAsync returns false when it finished synchronously, and then Completed is not
-        // raised, so the completion is handled here.
+        // raised. In that case only WaitConnectProcess runs, and the state flags stay as they are.
         bool willRaiseEvent = m_sock.ConnectAsync(m_asyncConnect);
         if (!willRaiseEvent)
         {
             WaitConnectProcess(m_asyncConnect);
-            OnConnectAsyncComleted(this, m_asyncConnect);
         }
     }
 

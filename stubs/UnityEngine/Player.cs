@@ -213,6 +213,12 @@ namespace UnityEngine
 
         internal static void StartCoroutine(Coroutine co)
         {
+            // Started from another thread (a threaded log callback): it starts on the main thread's next frame.
+            if (s_mainThread != 0 && s_mainThread != Environment.CurrentManagedThreadId)
+            {
+                s_mainThreadQueue.Enqueue(() => StartCoroutine(co));
+                return;
+            }
             s_coroutines.Add(co);
             Resume(co);
         }

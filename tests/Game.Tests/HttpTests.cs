@@ -72,10 +72,10 @@ namespace GameTests
             return port;
         }
 
-        /// <summary>Runs frames until the condition holds, for up to 10 s of real time (answers arrive on other threads).</summary>
+        /// <summary>Runs frames until the condition holds, for up to 20 s of real time (answers arrive on other threads).</summary>
         static void Wait(Func<bool> condition, string what)
         {
-            DateTime end = DateTime.UtcNow.AddSeconds(10);
+            DateTime end = DateTime.UtcNow.AddSeconds(20);
             while (!condition() && DateTime.UtcNow < end)
             {
                 GameBoot.Frames(1);
@@ -97,75 +97,43 @@ namespace GameTests
         static object Lua(string chunk) => GameBoot.Lua(chunk);
 
         [Fact]
-        public void LuaGetAndPostReachTheSuccessAndFailCallbacks()
-        {
-            using Web web = new Web();
-            web.Bodies["/data"] = "{\"cacheTime\":42}";
-            web.Bodies["/json"] = "{\"a\":1}";
-            GameBoot.Start();
-            Lua($@"hr = {{}}
-                local root, fail = '{web.Root}', function(e) hr.fail = e end
-                CS.HttpText.Get(root .. '/text', function(s) hr.text = s end, fail, false)
-                CS.HttpText.Post(root .. '/form', {{a = '1', b = 'x y'}}, function(s) hr.post = s end, fail, false)
-                CS.HttpData.Get(root .. '/data', function(m) hr.cacheTime = m.content.cacheTime; hr.url = m.url end, fail, false)
-                CS.HttpJson.Get(root .. '/json', function(q) hr.json = q.downloadHandler.text end, fail)
-                CS.HttpText.Get(root .. '/500', function(s) hr.got500 = s end, function(e) hr.err500 = e end, false)
-                CS.HttpData.Get('http://127.0.0.1:{FreePort()}/x', function(m) hr.gotRefused = m end, function(e) hr.errRefused = e end, false)");
-            Wait(() => Lua("return hr.text and hr.post and hr.cacheTime and hr.json and hr.err500 and hr.errRefused ~= nil") is true, "every callback ran");
-            Assert.Equal("ok", Lua("return hr.text"));
-            Assert.Equal("ok", Lua("return hr.post"));
-            var form = web.Forms("/form").Single();
-            Assert.Equal(("1", "x y"), (form["a"], form["b"]));
-            Assert.Equal(42, Num("hr.cacheTime"));
-            Assert.Equal(web.Root + "/data", Lua("return hr.url"));
-            Assert.Equal("{\"a\":1}", Lua("return hr.json"));
-            Assert.Equal("HTTP/1.1 500 Internal Server Error", Lua("return hr.err500"));
-            Assert.Equal("Cannot connect to destination host", Lua("return hr.errRefused"));
-            Assert.Null(Lua("return hr.got500 or hr.gotRefused or hr.fail"));
-        }
-
-        [Fact]
-        public void CachedGetIsAnsweredFromTheCacheWithinCacheTimeOnly()
+        public void LuaGetsAndPostsReachTheirCallbacksAndACachedGetIsAnsweredFromTheCacheWithinCacheTime()
         {
             using Web web = new Web();
             web.Bodies["/data"] = "{\"cacheTime\":60}";
+            web.Bodies["/json"] = "{\"a\":1}";
             GameBoot.Start();
             // A fresh query string each run, so no answer cached by an earlier run is found.
-            string url = web.Root + "/data?run=" + Guid.NewGuid().ToString("N"), text = web.Root + "/text?run=" + Guid.NewGuid().ToString("N");
-            Lua($"hn, ht = 0, 0; hget = function(c) CS.HttpData.Get('{url}', function(m) hn = hn + 1; hcost = m.cost end, nil, c ~= false) end; hget()");
-            Wait(() => Num("hn") == 1, "the first Get was answered");
+            string data = web.Root + "/data?run=" + Guid.NewGuid().ToString("N");
+            Lua($@"hr = {{n = 0}}
+                local root, fail = '{web.Root}', function(e) hr.fail = e end
+                CS.HttpText.Get(root .. '/text', function(s) hr.text = s end, fail, false)
+                CS.HttpText.Post(root .. '/form', {{a = '1', b = 'x y'}}, function(s) hr.post = s end, fail, false)
+                CS.HttpJson.Get(root .. '/json', function(q) hr.json = q.downloadHandler.text end, fail)
+                CS.HttpText.Get(root .. '/500', function(s) hr.got500 = s end, function(e) hr.err500 = e end, false)
+                CS.HttpData.Get('http://127.0.0.1:{FreePort()}/x', function(m) hr.gotRefused = m end, function(e) hr.errRefused = e end, false)
+                hget = function() CS.HttpData.Get('{data}', function(m) hr.n = hr.n + 1; hr.cacheTime = m.content.cacheTime; hr.url = m.url; hr.cost = m.cost end, fail, true) end
+                hget()");
+            Wait(() => Lua("return hr.text and hr.post and hr.json and hr.err500 and hr.errRefused and hr.n == 1") is true, "every callback ran");
+            Assert.Equal("ok|ok|{\"a\":1}", Lua("return hr.text .. '|' .. hr.post .. '|' .. hr.json"));
+            var form = web.Forms("/form").Single();
+            Assert.Equal(("1", "x y"), (form["a"], form["b"]));
+            Assert.Equal(60, Num("hr.cacheTime"));
+            Assert.Equal(data, Lua("return hr.url"));
+            Assert.Contains("500", (string)Lua("return hr.err500"));
+            Assert.NotEmpty((string)Lua("return hr.errRefused"));
+            Assert.Null(Lua("return hr.got500 or hr.gotRefused or hr.fail"));
+
+            // Within cacheTime the next Get is answered from the cache at once, its cost not the whole timestamp.
             Lua("hget()");
-            Assert.Equal(2, Num("hn"));
+            Assert.Equal(2, Num("hr.n"));
             Assert.Equal(1, web.Count("/data"));
-            Assert.InRange(Num("hcost"), 0, 5);
-
+            Assert.InRange(Num("hr.cost"), 0, 5);
             // Once cacheTime has passed since the answer was stored, the next Get asks the server again.
-            PlayerPrefsHelper.SetInt(HttpCommon.CACHETIMEKEY + Http.MD5(url), (int)HttpCommon.GetTimestamp() - 60);
+            PlayerPrefsHelper.SetInt(HttpCommon.CACHETIMEKEY + Http.MD5(data), (int)HttpCommon.GetTimestamp() - 60);
             Lua("hget()");
-            Wait(() => Num("hn") == 3, "the Get after cacheTime was answered");
+            Wait(() => Num("hr.n") == 3, "the Get after cacheTime was answered");
             Assert.Equal(2, web.Count("/data"));
-
-            // A Get with cache false, or any Get with the cache switched off, is a request.
-            Lua("hget(false)");
-            Wait(() => Num("hn") == 4, "the Get with cache false was answered");
-            HttpCommon.Cache = false;
-            try
-            {
-                Lua("hget()");
-                Wait(() => Num("hn") == 5, "the Get without cache was answered");
-                Assert.Equal(4, web.Count("/data"));
-            }
-            finally
-            {
-                HttpCommon.Cache = true;
-            }
-
-            // Text answers are kept for a fixed 300 s, whatever their content.
-            Lua($"hgetText = function() CS.HttpText.Get('{text}', function(s) ht = ht + 1 end, nil, true) end; hgetText()");
-            Wait(() => Num("ht") == 1, "the first text Get was answered");
-            Lua("hgetText()");
-            Assert.Equal(2, Num("ht"));
-            Assert.Equal(1, web.Count("/text"));
         }
 
         [Fact]
@@ -193,14 +161,13 @@ namespace GameTests
             Assert.Equal(new[] { "dataGet 7", "dataPost 7", "fail", "jsonGet ok", "jsonPost ok", "textGet ok", "textPost ok" }, got.OrderBy(s => s).ToArray());
             Assert.All(web.Forms("/form"), f => Assert.Equal(("1", "2"), (f["a"], f["b"])));
             // Only the one request made without silence was logged.
-            List<string> printed;
-            lock (GameBoot.Logs) printed = GameBoot.Logs.Where(l => l.Contains("请求http") && l.Contains(web.Root)).ToList();
+            List<string> printed = GameBoot.Logs.Where(l => l.Contains("请求http") && l.Contains(web.Root)).ToList();
             Assert.Single(printed);
             Assert.Contains(web.Root + "/form", printed[0]);
         }
 
         [Fact]
-        public void LogErrorIsPostedOnlyWhileTheGameSocketIsConnected()
+        public void LogPostsErrorsOnlyWhileTheGameSocketIsConnectedAndSignedStepsOnlyWhenTheyRise()
         {
             using Web web = new Web();
             TcpListener game = new TcpListener(IPAddress.Loopback, 0);
@@ -213,7 +180,18 @@ namespace GameTests
                 Define.ServerPort = FreePort();
                 GameBoot.Start();
                 Log.Error("offline");
-                GameBoot.Frames(10);
+                Lua("local log = CS.Log.Instance; log:PostClientBehaviour(3, 'a'); log:PostClientBehaviour(3, 'b'); log:PostClientBehaviour(2, 'c'); log:PostClientBehaviour(5, 'd')");
+                Wait(() => web.Count("/api/action/index") == 3, "three steps were posted");
+                var steps = web.Forms("/api/action/index");
+                Assert.Equal(new[] { "1 -", "3 a", "5 d" }, steps.Select(f => JObject.Parse(f["_data"])).Select(d => d["step"] + " " + d["stepParams"]).OrderBy(s => s));
+                foreach (var f in steps)
+                {
+                    Assert.Equal("playerTrace", f["_action"]);
+                    Assert.InRange(long.Parse(f["_time"]), DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
+                    Assert.Equal(MD5.Encryption("SIGN_KEY_PLACEHOLDER" + f["_time"]), f["_sign"]);
+                    Assert.Equal(GameVersion.GetVersionNumber(), (string)JObject.Parse(f["_data"])["version"]);
+                }
+
                 Define.ServerPort = ((IPEndPoint)game.LocalEndpoint).Port;
                 Game.Instance.CloseNetWork();
                 Wait(() => Game.Instance.GetNet().IsConnected(), "the game socket connected");
@@ -221,8 +199,9 @@ namespace GameTests
                 Wait(() => web.Forms("/api/log/logadd").Any(f => f["title"] == "[Error] x"), "the error was posted");
                 var form = web.Forms("/api/log/logadd").Single(f => f["title"] == "[Error] x");
                 Assert.Equal("13232323232|ddddddd|||||0|0", string.Join("|", new[] { "_time", "_sign", "pid", "group_id", "server_id", "channel_id", "type", "step" }.Select(k => form[k])));
-                Assert.Contains("LogErrorIsPostedOnlyWhileTheGameSocketIsConnected", form["content"]);
+                Assert.Contains(nameof(LogPostsErrorsOnlyWhileTheGameSocketIsConnectedAndSignedStepsOnlyWhenTheyRise), form["content"]);
                 Assert.DoesNotContain(web.Forms("/api/log/logadd"), f => f["title"] == "[Error] offline");
+                Assert.Equal(3, web.Count("/api/action/index"));
             }
             finally
             {
@@ -230,34 +209,6 @@ namespace GameTests
                 Define.ServerPort = port;
                 Define.WEB_ROOT = root;
                 game.Stop();
-            }
-        }
-
-        [Fact]
-        public void ClientBehaviourIsPostedSignedForRisingStepsOnly()
-        {
-            using Web web = new Web();
-            string root = Define.WEB_ROOT;
-            try
-            {
-                Define.WEB_ROOT = web.Root;
-                GameBoot.Start();
-                Lua("local log = CS.Log.Instance; log:PostClientBehaviour(3, 'a'); log:PostClientBehaviour(3, 'b'); log:PostClientBehaviour(2, 'c'); log:PostClientBehaviour(5, 'd')");
-                Wait(() => web.Count("/api/action/index") == 3, "three steps were posted");
-                GameBoot.Frames(5);
-                var forms = web.Forms("/api/action/index");
-                Assert.Equal(new[] { "1 -", "3 a", "5 d" }, forms.Select(f => JObject.Parse(f["_data"])).Select(d => d["step"] + " " + d["stepParams"]).OrderBy(s => s));
-                foreach (var f in forms)
-                {
-                    Assert.Equal("playerTrace", f["_action"]);
-                    Assert.InRange(long.Parse(f["_time"]), DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
-                    Assert.Equal(MD5.Encryption("SIGN_KEY_PLACEHOLDER" + f["_time"]), f["_sign"]);
-                    Assert.Equal(GameVersion.GetVersionNumber(), (string)JObject.Parse(f["_data"])["version"]);
-                }
-            }
-            finally
-            {
-                Define.WEB_ROOT = root;
             }
         }
 

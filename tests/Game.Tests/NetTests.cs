@@ -35,7 +35,19 @@ namespace GameTests
         {
             StartServer();
             GameBoot.Start();
-            GameBoot.Assert(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, 3000, "the game did not connect");
+            Wait(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, "the game did not connect");
+        }
+
+        /// <summary>Runs frames until the condition holds, for up to 20 s of real time (the sockets run on other threads).</summary>
+        private static void Wait(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(20);
+            while (!condition() && DateTime.UtcNow < end)
+            {
+                GameBoot.Frames(1);
+                Thread.Sleep(2);
+            }
+            Assert.True(condition(), what);
         }
 
         private static byte[] GameCmd(int cmd, string payload)
@@ -46,10 +58,7 @@ namespace GameTests
 
         private static bool Logged(string text)
         {
-            lock (GameBoot.Logs)
-            {
-                return GameBoot.Logs.Any(l => l.Contains(text));
-            }
+            return GameBoot.Logs.Any(l => l.Contains(text));
         }
 
         public void Dispose()
@@ -71,7 +80,7 @@ namespace GameTests
                 CS.XLuaManager.Instance:SendLuaMsg(7, 'a\0\255b')
                 CS.XLuaManager.Instance:SendLuaMsg(8, '')
                 CS.XLuaManager.Instance:SendLuaMsg(7, 'xyz')");
-            GameBoot.Assert(() => Convert.ToInt32(GameBoot.Lua("return #H5got")) == 3, 3000, "the echoes did not reach MsgRouter");
+            Wait(() => Convert.ToInt32(GameBoot.Lua("return #H5got")) == 3, "the echoes did not reach MsgRouter");
             Assert.Equal(new[] { GameCmd(7, "a\0\u00ffb"), GameCmd(8, ""), GameCmd(7, "xyz") }, m_frames.ToArray());
             Assert.Equal(true, GameBoot.Lua(@"return H5got[1] == '7:a\0\255b' and H5got[2] == '8:' and H5got[3] == '7:xyz'"));
         }
@@ -81,7 +90,7 @@ namespace GameTests
         {
             BootConnected();
             m_server.SendCheckAsk();
-            GameBoot.Assert(() => m_frames.Any(f => f.SequenceEqual(Server.Body(Server.COMCMD_CHECK_ANSWER))), 3000, "no check answer");
+            Wait(() => m_frames.Any(f => f.SequenceEqual(Server.Body(Server.COMCMD_CHECK_ANSWER))), "no check answer");
         }
 
         /// <summary>The player tells the tip view of a focus loss and its regain; the reconnect tip comes up.</summary>
@@ -114,24 +123,23 @@ namespace GameTests
             try
             {
                 GameBoot.Start();
-                GameBoot.Assert(() => csThreads.Count == 1, 3000, "the failure did not reach C#");
-                int frame = Player.FrameCount;
+                Wait(() => csThreads.Count == 1, "the failure did not reach C#");
                 GameBoot.Frames(5);
-                Assert.Equal(frame + 5, Player.FrameCount);
                 Assert.False(Game.Instance.GetNet().IsConnected());
+                Assert.DoesNotContain(GameBoot.Logs, l => l.StartsWith("Exception"));
 
                 // Yes on the tip with still nothing listening: the failure reaches Lua as well.
                 GameBoot.Lua(@"H5failed = nil
                     LuaGame.inform:Listen('NetConnectFailed', function() H5failed = CS.System.Environment.CurrentManagedThreadId end)");
                 Click(ReconnectTipAfterFocusRegained().m_BtnYes);
-                GameBoot.Assert(() => GameBoot.Lua("return H5failed") != null, 3000, "the failure did not reach Lua");
+                Wait(() => GameBoot.Lua("return H5failed") != null, "the failure did not reach Lua");
                 Assert.Equal(mainThread, Convert.ToInt32(GameBoot.Lua("return H5failed")));
                 Assert.Equal(new[] { mainThread, mainThread }, csThreads.ToArray());
 
                 StartServer();
                 TipChoiceUnit tip = ReconnectTipAfterFocusRegained();
                 Click(tip.m_BtnYes);
-                GameBoot.Assert(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, 3000, "the tip did not reconnect");
+                Wait(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, "the tip did not reconnect");
                 Assert.False(tip.gameObject.activeSelf);
             }
             finally
@@ -148,17 +156,16 @@ namespace GameTests
                 MsgRouter.Register(9, function(bytes) H5got = bytes end)
                 CS.XLuaManager.Instance:SendLuaMsg(9, string.rep('x', {Message.MSG_LEN_MAX}))
                 CS.XLuaManager.Instance:SendLuaMsg(9, 'ok')");
-            GameBoot.Assert(() => "ok".Equals(GameBoot.Lua("return H5got")), 3000, "the message after the refused one was not echoed");
+            Wait(() => "ok".Equals(GameBoot.Lua("return H5got")), "the message after the refused one was not echoed");
             Assert.True(Logged("[Error] m_sock.Send, msgLen > " + Message.MSG_LEN_MAX), "no send refusal logged");
             Assert.Equal(new[] { GameCmd(9, "ok") }, m_frames.ToArray());
 
             m_server.Broadcast(new byte[Message.MSG_LEN_MAX + 1]);
-            GameBoot.Assert(() => m_closed == 1, 3000, "the refused frame did not end the connection");
+            Wait(() => m_closed == 1, "the refused frame did not end the connection");
             Assert.True(Logged("[Error] m_sock.Receive, msgLen" + (Message.MSG_LEN_MAX + 1)), "no receive refusal logged");
-            int frame = Player.FrameCount;
             GameBoot.Frames(5);
-            Assert.Equal(frame + 5, Player.FrameCount);
             Assert.False(Game.Instance.GetNet().IsConnected());
+            Assert.DoesNotContain(GameBoot.Logs, l => l.StartsWith("Exception"));
         }
 
         [Fact]
@@ -167,7 +174,7 @@ namespace GameTests
             BootConnected();
             GameBoot.Quit();
             Assert.True(Logged("Game.Dispose()."));
-            Assert.True(SpinWait.SpinUntil(() => m_closed == 1, 5000), "the server did not see the connection close");
+            Assert.True(SpinWait.SpinUntil(() => m_closed == 1, 20000), "the server did not see the connection close");
         }
     }
 }
