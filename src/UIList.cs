@@ -90,6 +90,7 @@ public class UIList : MonoBehaviour
         // This overload clears the selection, returns the shown items to the pool and scrolls back
         // to x = 0 before laying the list out again.
         selectedIndex = -1;
+        beginIndex = 0;
         mData = data;
         if (mData != null)
         {
@@ -117,9 +118,9 @@ public class UIList : MonoBehaviour
     {
         if (index < 0)
             return;
-        // If the current item no longer reports itself as selected, the stored selection is
+        // If the selected item, when shown, no longer reports itself as selected, the stored selection is
         // dropped so the same index can be picked again.
-        if (!items[cur].itemScript.onItemSelected)
+        if (selectedIndex >= beginIndex && selectedIndex - beginIndex < items.Count && !items[selectedIndex - beginIndex].itemScript.onItemSelected)
             selectedIndex = -1;
         if (index >= 0 && index < mData.Count)
         {
@@ -187,8 +188,15 @@ public class UIList : MonoBehaviour
 
     private void UpdateGrid()
     {
-        // cur uses num from the previous layout, because num is recomputed on the next line.
-        cur = beginIndex + num;
+        // The shown cells go back to the pool, so laying out again reuses them.
+        foreach (var old in items)
+        {
+            itemsPool.AddLast(old);
+            old.setPosition(-1);
+            old.gameObject.SetActive(false);
+        }
+        items.Clear();
+        cur = beginIndex;
         num = displayNum();
         totalCount = mData.Count;
 
@@ -202,10 +210,11 @@ public class UIList : MonoBehaviour
 
         while (cur >= beginIndex && cur < totalCount && cur < beginIndex + num)
         {
+            nextIndex = cur - beginIndex;
             item = getItem();
 
-            // Example: spacing 10, size.x 100, padding.x 0 and cur 2 give x = 20 + 100 = 120.
-            viewRect.position = new Vector2(spacing * cur + (cur - 1) * (int)size.x + padding.x, content.position.y);
+            // Example: spacing 10, size.x 100, padding.x 0 and cur 2 give x = 220 from the content's left.
+            viewRect.position = new Vector2(spacing * cur + cur * (int)size.x + padding.x + content.position.x, content.position.y);
 
             item.Show(viewRect, cur, mData[cur]);
             if (selectedIndex == cur)
@@ -231,33 +240,17 @@ public class UIList : MonoBehaviour
         {
             mData.Remove(mData[mData.Count - 1]);
         }
-
-        while (cur >= beginIndex && cur < totalCount && cur < beginIndex + num)
-        {
-            item = getItem();
-            viewRect.position = new Vector2(spacing * cur + (cur - 1) * (int)size.x + padding.x, content.position.y);
-            item.Show(viewRect, cur, mData[cur]);
-            cur--;
-            if (cur - beginIndex >= num)
-            {
-                break;
-            }
-        }
+        UpdateGrid();
     }
 
     /// <summary>
     /// This runs every frame. It handles refreshing mode first, then stops when all data fits, then
-    /// recycles items based on the scroll direction compared with lastposx.
+    /// recycles items for the entries the scroll brings into view.
     /// </summary>
     private void Update()
     {
         if (mData == null)
             return;
-        if (selectedIndex >= 0)
-        {
-            var t = items[0].item.localPosition;
-            items[0].item.localPosition = new Vector2(viewRect.position.x + view.transform.localScale.x, t.y);
-        }
         float width = content.anchoredPosition.x;
         int tempCount = totalCount / 2;
         // Example: totalCount 10 and size.x 100 give tempX = 5 * 100 - 320 = 180.
@@ -277,6 +270,8 @@ public class UIList : MonoBehaviour
             locatIndex = beginIndex + (int)(width - tempX) / (int)(size.x + spacing);
             if (locatIndex >= 0)
             {
+                if(locatIndex >= mData.Count)
+                    locatIndex = mData.Count - 1;
                 for (int i = 0; i < itemsPool.Count; i++)
                 {
                     var temp = itemsPool.Find(itemsPool.First.Value);
@@ -285,6 +280,7 @@ public class UIList : MonoBehaviour
                         itemsPool.Remove(temp);
                         viewRect.position = new Vector2(-1000, -1000);
                         temp.Value.Show(viewRect, locatIndex, mData[locatIndex]);
+                        items.Add(temp.Value);
                         if (locatIndex == selectedIndex)
                         {
                             temp.Value.itemScript.onItemSelected = true;
@@ -293,8 +289,6 @@ public class UIList : MonoBehaviour
                         break;
                     }
                 }
-                if(locatIndex > mData.Count)
-                    locatIndex = mData.Count;
                 scroRect.ScrollTo(locatIndex);
             }
             return;
@@ -311,34 +305,6 @@ public class UIList : MonoBehaviour
             {
                 scroRect.UIDragBegin();
             }
-            if (view.transform.position.x < 0)
-            {
-                if (width >= tempEX)
-                {
-                    view.transform.GetChild(0).localPosition = new Vector2(viewRect.position.x, 0);
-                    var temp = items[0];
-                    temp.gameObject.SetActive(false);
-                    items.Remove(temp);
-                    itemsPool.AddLast(temp);
-                }
-            }
-
-
-            if (cur < totalCount - 1)
-            {
-                nextIndex = cur;
-                var temp = getItem();
-                temp.setPosition(-1);
-
-                viewRect.position = new Vector2(spacing + (nextIndex + 1) * (int)size.x +
-                 padding.x, content.position.y);
-                temp.Show(viewRect, nextIndex + 1, mData[nextIndex + 1]);
-                reIndex();
-                cur = beginIndex + num;
-
-                content.sizeDelta = getContentSize();
-                
-            }
         }
         else if (width < lastposx)
         {
@@ -351,21 +317,14 @@ public class UIList : MonoBehaviour
             {
                 view.transform.GetChild(0).localPosition = new Vector2(0, 0);
             }
-            if (cur > beginIndex && cur - beginIndex >= num)
-            {
-                content.sizeDelta = getContentSize();
-                cur = beginIndex;
-                nextIndex = beginIndex;
-                var temp = getItem();
-                temp.setPosition(-1);
-                reIndex();
-                cur = beginIndex + num;
-                viewRect.position = new Vector2(nextIndex * (int)size.x - spacing, content.position.y);
+        }
 
-                temp.Show(viewRect, nextIndex - 1, mData[nextIndex - 1]);
-                content.sizeDelta = getContentSize();
-
-            }
+        // When the first entry in view changes, the pooled cells are laid out again from it.
+        int first = (int)Mathf.Clamp(-width / (size.x + spacing), 0, totalCount - num);
+        if (first != beginIndex)
+        {
+            beginIndex = first;
+            UpdateGrid();
         }
 
         // Kept as an int so the next frame can tell which way the content scrolled.
@@ -432,12 +391,12 @@ public class UIList : MonoBehaviour
             GameObject obj = Instantiate(view);
             obj.SetActive(true);
             item = ensureItem(obj, 0);
-            // items is padded with nulls so that items[nextIndex] can be assigned.
-            while (nextIndex + 1 >= items.Count)
-            {
-                items.Add(null);
-            }
             item.transform.parent = content;
+        }
+        // items is padded with nulls so that items[nextIndex] can be assigned.
+        while (nextIndex >= items.Count)
+        {
+            items.Add(null);
         }
         //加入已显示的items
         items[nextIndex] = item;
@@ -467,18 +426,19 @@ public class UIList : MonoBehaviour
     //是否是纵向布局
     public bool isVertical()
     {
-        // This always returns true, so displayNum reads anchoredPosition.x.
+        // This always returns true, so displayNum reads the viewport's width.
         return true;
     }
     //计算需要显示数量
     private int displayNum()
     {
-        var h = isVertical() ? content.anchoredPosition.x : content.anchoredPosition.y;
-        var t = spacing;
+        var h = isVertical() ? scroRect.viewport.rect.width : scroRect.viewport.rect.height;
+        var t = spacing + size.x;
         var num = 0;
         if (h + padding.z + padding.w > 0)
         {
-            // Example: h 45 and spacing 10 give 45 / 10 + 1 = 5.5, which rounds up to 6.
+            // Example: a viewport 300 wide, size.x 100 and spacing 10 give 300 / 110 + 1 = 3.7, which
+            // rounds up to 4 (cells partly in view at both ends).
             float temp = h / t + num + 1;
             if (temp <= 0)
             {

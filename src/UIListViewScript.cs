@@ -26,6 +26,8 @@ public class UIListViewScript : MonoBehaviour
         // A pooled cell may carry old state, so Init clears the selection and turns clicks back
         // on.
         GetItem();
+        if (selectedEffect != null)
+            hideSelectEffect();
         onItemSelected = false;
         canClick = true;
         ItemData = data;
