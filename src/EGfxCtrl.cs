@@ -105,7 +105,6 @@ public class EGfxCtrl : MonoBehaviour
         {
             var _AnimName = _animArr[i].Name;
             // Matching uses an else-if chain, so one clip name fills only the first matching role.
-            // Enter, animation and leave names are trimmed, but layer2 is compared as it stands.
             if (_AnimName == m_Cfg.enter.Trim())
             {
                 m_enterAnim = _animArr[i];
@@ -118,7 +117,7 @@ public class EGfxCtrl : MonoBehaviour
             {
                 m_leaveAnim = _animArr[i];
             }
-            else if (m_Spine2 != null && !string.IsNullOrEmpty(m_Cfg.layer2) && _AnimName == m_Cfg.layer2)
+            else if (m_Spine2 != null && !string.IsNullOrEmpty(m_Cfg.layer2) && _AnimName == m_Cfg.layer2.Trim())
             {
                 m_layer2Anim = _animArr[i];
             }
@@ -309,6 +308,8 @@ public class EGfxCtrl : MonoBehaviour
     /// </summary>
     public void AutoLeave()
     {
+        // The running sequence stops first, so it cannot replace the leave clip or hide early.
+        StopAllCoroutines();
         //播放leave动画
         if (m_leaveAnim != null)
         {

@@ -82,11 +82,12 @@ public class SocketClient
         m_asyncConnect.RemoteEndPoint = m_Ipe;
 
         // ConnectAsync returns false when it finished synchronously, and then Completed is not
-        // raised. In that case only WaitConnectProcess runs, and the state flags stay as they are.
+        // raised, so the completion is handled here.
         bool willRaiseEvent = m_sock.ConnectAsync(m_asyncConnect);
         if (!willRaiseEvent)
         {
             WaitConnectProcess(m_asyncConnect);
+            OnConnectAsyncComleted(this, m_asyncConnect);
         }
     }
 

@@ -76,8 +76,7 @@ public class Tips
     }
     public void SafeShowHint(string _text, int _type)
     {
-        // Unlike the other SafeShow methods, this one dispatches directly instead of queueing.
-        ShowHint(_text, (eHintType)_type);
+        SafeShowHint(_text, (eHintType)_type);
     }
     public void SafeShowChoice(string _text, Action _Call, Action _NoCall = null)
     {

@@ -91,17 +91,18 @@ namespace GameTests
             GameBoot.Assert(() => clips.Contains("leave"), 120, "a looping effect leaves after its duration");
             Assert.True(clips[0] == "enter" && clips.FindAll(c => c == "loop").Count >= 3 && clips[clips.Count - 1] == "leave", string.Join(",", clips));
 
-            var round = (EGfxCtrl)GameBoot.Lua("round = loader:LoadSpineGfx(battle, gfxRows[2002], false, 3, 1, 77) round:PassRound(1) return round");
+            var round = (EGfxCtrl)GameBoot.Lua("round = loader:LoadSpineGfx(battle, gfxRows[2002], false, 3, 1) round:PassRound(1) return round");
             GameBoot.Frames(60);
             Assert.True(round.gameObject.activeSelf);
             GameBoot.Lua("round:PassRound(2)");
             GameBoot.Assert(() => !round.gameObject.activeSelf, 30, "a round-bound effect leaves when its round comes");
             GameBoot.Lua("round:ReShow(0, 1)");
             Assert.True(round.gameObject.activeSelf);
-            GameBoot.Frames(30);
+            clips = Clips(round.transform.Find("view"));
+            GameBoot.Frames(2);
             GameBoot.Lua("round:AutoLeave()");
             GameBoot.Assert(() => !round.gameObject.activeSelf, 30, "AutoLeave plays leave and hides");
-            Assert.Equal(77L, round.GetDataId());
+            Assert.Equal(new[] { "leave" }, clips);
 
             GameBoot.Lua("broken = loader:LoadSpineGfx(battle, gfxRows[2003])");
             Assert.Contains(hints, h => h.StartsWith("请检查特效or配置. gfx.name:gfx_empty, cid:2003"));

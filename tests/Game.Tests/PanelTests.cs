@@ -160,7 +160,8 @@ namespace GameTests
             GameBoot.Lua("local ui = CS.UIManager.Instance ui:LuaFreeShowInChild(ui.m_NodeLoading, 'UI/UILoading', 'UI/Main/MainUI')");
             Assert.False(wait.gameObject.activeSelf);
 
-            GameBoot.Lua("CS.Tips.Instance:SafeShowHint('a', 1) CS.Tips.Instance:SafeShowHint('b', 2)");
+            GameBoot.Lua("CS.Tips.Instance:SafeShowHint('a', 1)");
+            Tips.Instance.SafeShowHint("b", 2);
             Assert.Equal(0, Shown("NodeHint"));
             int first = 0, second = 0;
             for (int i = 1; i <= 30 && second == 0; i++)
@@ -198,6 +199,7 @@ namespace GameTests
                 GameBoot.Lua("CS.XLuaManager.Instance:OnLoadingGetData(101)");
                 Assert.False(panel.gameObject.activeSelf);
                 Assert.Equal(new[] { "BattlePve1" }, finished);
+                Assert.Equal("BattlePve1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
                 GameBoot.Lua("CS.XLuaManager.Instance:LuaCallLoadingScene('BattlePve1', false)");
                 Assert.True(panel.gameObject.activeSelf);
