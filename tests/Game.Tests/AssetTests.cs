@@ -17,15 +17,7 @@ namespace GameTests
 
         static string MakeRoot()
         {
-            Resources.Root = null;
-            string shipped = Resources.Root, root = Path.Combine(Path.GetTempPath(), "AssetTests-" + Guid.NewGuid().ToString("N"));
-            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
-                string to = Path.Combine(root, Path.GetRelativePath(shipped, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
-            var files = new Dictionary<string, string>
+            return GameBoot.ResourcesWith(new Dictionary<string, string>
             {
                 { "Image/UI/Common.spriteatlas", "" }, { "Image/UI/Common/icon.png", "" }, { "Texture/Bg/bg1.png", "" },
                 { "Materials/Battle/mat_test.mat", "" }, { "TextAsset/Config/CJson/Note.txt", "note" },
@@ -37,13 +29,7 @@ namespace GameTests
                     "\"injections\": [{\"type\": \"String\", \"key\": \"title\", \"valueString\": \"hi\"}, " +
                     "{\"type\": \"Transform\", \"key\": \"child\", \"valueTransform\": \"c\"}]}}], \"children\": [{\"name\": \"c\"}]}" },
                 { "Lua/Sub/TestSub.lua.txt", "return 'sub'" }, { "Test/A/a.txt", "a" }, { "Test/A/b.mat", "" }, { "Test/B/c.txt", "c" }, { "Spine/Model/hero1/hero1_SkeletonData.asset", "{\"animations\": {\"idle\": 1}}" },
-            };
-            foreach (var pair in files)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, pair.Key)));
-                File.WriteAllText(Path.Combine(root, pair.Key), pair.Value);
-            }
-            return root;
+            });
         }
 
         static void Boot(bool addressables)

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace GameTests
@@ -25,6 +27,25 @@ namespace GameTests
         static GameBoot()
         {
             Application.logMessageReceivedThreaded += (text, stack, type) => { lock (logs) logs.Add(type + ": " + text); };
+        }
+
+        /// <summary>A copy of the shipped Resources root in a temporary folder, with the given files (path, text) added.</summary>
+        public static string ResourcesWith(IDictionary<string, string> files)
+        {
+            Resources.Root = null;
+            string shipped = Resources.Root, root = Path.Combine(Path.GetTempPath(), "GameTests-" + Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(root, Path.GetRelativePath(shipped, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            foreach (var pair in files)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, pair.Key)));
+                File.WriteAllText(Path.Combine(root, pair.Key), pair.Value);
+            }
+            return root;
         }
 
         public static void Start()

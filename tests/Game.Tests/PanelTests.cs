@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -18,20 +19,13 @@ namespace GameTests
  {""name"": ""BtnReturn"", ""components"": [{""type"": ""Button""}]}, {""name"": ""BtnHelp"", ""components"": [{""type"": ""Button""}]}]}]}]}";
         const string ScriptX = "enables = 0\nfunction OnEnable() enables = enables + 1 end\n";
 
-        readonly string m_oldRoot = Resources.Root;
-        readonly string m_root = Path.Combine(Path.GetTempPath(), "PanelTests-" + Guid.NewGuid().ToString("N"));
+        readonly string m_root = GameBoot.ResourcesWith(new Dictionary<string, string>
+        {
+            { "Prefab/UI/X.prefab", ViewX }, { "Lua/ui/x.lua.txt", ScriptX }, { "Prefab/UI/UILoading.prefab", "{\"name\": \"UILoading\"}" },
+        });
 
         public PanelTests()
         {
-            foreach (string f in Directory.GetFiles(m_oldRoot, "*", SearchOption.AllDirectories))
-            {
-                string copy = Path.Combine(m_root, Path.GetRelativePath(m_oldRoot, f));
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(f, copy);
-            }
-            Write("Prefab/UI/X.prefab", ViewX);
-            Write("Lua/ui/x.lua.txt", ScriptX);
-            Write("Prefab/UI/UILoading.prefab", "{\"name\": \"UILoading\"}");
             Resources.Root = m_root;
             try
             {
@@ -47,15 +41,8 @@ namespace GameTests
         public void Dispose()
         {
             GameBoot.Quit();
-            Resources.Root = m_oldRoot;
+            Resources.Root = null;
             Directory.Delete(m_root, true);
-        }
-
-        void Write(string path, string text)
-        {
-            string file = Path.Combine(m_root, path);
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, text);
         }
 
         static Transform Node(string path)

@@ -34,15 +34,7 @@ namespace GameTests
 
         static string MakeRoot()
         {
-            Resources.Root = null;
-            string shipped = Resources.Root, root = Path.Combine(Path.GetTempPath(), "WidgetTests-" + Guid.NewGuid().ToString("N"));
-            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-            {
-                string to = Path.Combine(root, Path.GetRelativePath(shipped, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
-            var files = new Dictionary<string, string>
+            return GameBoot.ResourcesWith(new Dictionary<string, string>
             {
                 { "Prefab/W/Stars3.prefab", Stars("UIStarList", 3, true) },
                 { "Prefab/W/StarsUI.prefab", Stars("UnityEngine.UI.UIStarList", 3, false) },
@@ -82,13 +74,7 @@ namespace GameTests
                     + "{\"type\": \"UIListViewScript\", \"fields\": {\"selectedObject\": \"Effect\"}}], \"children\": [{\"name\": \"itemSelectedParent\", \"components\": [{\"type\": \"RectTransform\"}]}]}]}, "
                     + "{\"name\": \"Effect\", \"active\": false, \"components\": [{\"type\": \"RectTransform\"}]}]}" },
                 { "Prefab/UI/UIBaseNormal.prefab", "{\"children\": [{\"name\": \"btnClose\", \"components\": [{\"type\": \"Button\"}]}]}" },
-            };
-            foreach (var pair in files)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, pair.Key)));
-                File.WriteAllText(Path.Combine(root, pair.Key), pair.Value);
-            }
-            return root;
+            });
         }
 
         public WidgetTests()
