@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace GameTests
 {
@@ -81,6 +82,24 @@ namespace GameTests
                 System.Threading.Thread.Sleep(1);
             }
             Xunit.Assert.True(condition(), what);
+        }
+
+        /// <summary>Runs frames until the condition holds, for up to the given seconds of real time (sockets and HTTP answer on other threads).</summary>
+        public static void WaitFor(Func<bool> condition, string what, int seconds = 20)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition() && DateTime.UtcNow < end)
+            {
+                Player.Frame();
+                System.Threading.Thread.Sleep(2);
+            }
+            Xunit.Assert.True(condition(), what);
+        }
+
+        /// <summary>A click on the object, as the event system sends it.</summary>
+        public static void Click(Component button)
+        {
+            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
         /// <summary>Runs Lua through the game's XLuaManager and returns its first result.</summary>

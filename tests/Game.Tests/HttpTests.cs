@@ -72,18 +72,6 @@ namespace GameTests
             return port;
         }
 
-        /// <summary>Runs frames until the condition holds, for up to 20 s of real time (answers arrive on other threads).</summary>
-        static void Wait(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.UtcNow.AddSeconds(20);
-            while (!condition() && DateTime.UtcNow < end)
-            {
-                GameBoot.Frames(1);
-                System.Threading.Thread.Sleep(2);
-            }
-            Assert.True(condition(), what);
-        }
-
         static string Deep(int depth)
         {
             return depth == 0 ? ReportMsgError.GetStackInfo() : Deep(depth - 1);
@@ -114,7 +102,7 @@ namespace GameTests
                 CS.HttpData.Get('http://127.0.0.1:{FreePort()}/x', function(m) hr.gotRefused = m end, function(e) hr.errRefused = e end, false)
                 hget = function() CS.HttpData.Get('{data}', function(m) hr.n = hr.n + 1; hr.cacheTime = m.content.cacheTime; hr.url = m.url; hr.cost = m.cost end, fail, true) end
                 hget()");
-            Wait(() => Lua("return hr.text and hr.post and hr.json and hr.err500 and hr.errRefused and hr.n == 1") is true, "every callback ran");
+            GameBoot.WaitFor(() => Lua("return hr.text and hr.post and hr.json and hr.err500 and hr.errRefused and hr.n == 1") is true, "every callback ran");
             Assert.Equal("ok|ok|{\"a\":1}", Lua("return hr.text .. '|' .. hr.post .. '|' .. hr.json"));
             var form = web.Forms("/form").Single();
             Assert.Equal(("1", "x y"), (form["a"], form["b"]));
@@ -132,7 +120,7 @@ namespace GameTests
             // Once cacheTime has passed since the answer was stored, the next Get asks the server again.
             PlayerPrefsHelper.SetInt(HttpCommon.CACHETIMEKEY + Http.MD5(data), (int)HttpCommon.GetTimestamp() - 60);
             Lua("hget()");
-            Wait(() => Num("hr.n") == 3, "the Get after cacheTime was answered");
+            GameBoot.WaitFor(() => Num("hr.n") == 3, "the Get after cacheTime was answered");
             Assert.Equal(2, web.Count("/data"));
         }
 
@@ -156,7 +144,7 @@ namespace GameTests
             Host gone = new GameObject("gone").AddComponent<Host>();
             gone.HttpTextGet(web.Root + "/gone", s => got.Add("gone " + s), e => got.Add("gone failed"), true);
             UnityEngine.Object.DestroyImmediate(gone.gameObject);
-            Wait(() => got.Count == 7 && web.Count("/gone") == 1, "every request was answered");
+            GameBoot.WaitFor(() => got.Count == 7 && web.Count("/gone") == 1, "every request was answered");
             GameBoot.Frames(3);
             Assert.Equal(new[] { "dataGet 7", "dataPost 7", "fail", "jsonGet ok", "jsonPost ok", "textGet ok", "textPost ok" }, got.OrderBy(s => s).ToArray());
             Assert.All(web.Forms("/form"), f => Assert.Equal(("1", "2"), (f["a"], f["b"])));
@@ -181,7 +169,7 @@ namespace GameTests
                 GameBoot.Start();
                 Log.Error("offline");
                 Lua("local log = CS.Log.Instance; log:PostClientBehaviour(3, 'a'); log:PostClientBehaviour(3, 'b'); log:PostClientBehaviour(2, 'c'); log:PostClientBehaviour(5, 'd')");
-                Wait(() => web.Count("/api/action/index") == 3, "three steps were posted");
+                GameBoot.WaitFor(() => web.Count("/api/action/index") == 3, "three steps were posted");
                 var steps = web.Forms("/api/action/index");
                 Assert.Equal(new[] { "1 -", "3 a", "5 d" }, steps.Select(f => JObject.Parse(f["_data"])).Select(d => d["step"] + " " + d["stepParams"]).OrderBy(s => s));
                 foreach (var f in steps)
@@ -194,9 +182,9 @@ namespace GameTests
 
                 Define.ServerPort = ((IPEndPoint)game.LocalEndpoint).Port;
                 Game.Instance.CloseNetWork();
-                Wait(() => Game.Instance.GetNet().IsConnected(), "the game socket connected");
+                GameBoot.WaitFor(() => Game.Instance.GetNet().IsConnected(), "the game socket connected");
                 Log.Error("x");
-                Wait(() => web.Forms("/api/log/logadd").Any(f => f["title"] == "[Error] x"), "the error was posted");
+                GameBoot.WaitFor(() => web.Forms("/api/log/logadd").Any(f => f["title"] == "[Error] x"), "the error was posted");
                 var form = web.Forms("/api/log/logadd").Single(f => f["title"] == "[Error] x");
                 Assert.Equal("13232323232|ddddddd|||||0|0", string.Join("|", new[] { "_time", "_sign", "pid", "group_id", "server_id", "channel_id", "type", "step" }.Select(k => form[k])));
                 Assert.Contains(nameof(LogPostsErrorsOnlyWhileTheGameSocketIsConnectedAndSignedStepsOnlyWhenTheyRise), form["content"]);

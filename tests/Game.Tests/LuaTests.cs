@@ -17,17 +17,6 @@ namespace GameTests
     {
         static object[] Do(string chunk) => XLuaManager.Instance.DoString(chunk);
 
-        // Runs frames until the condition holds, waiting on sockets in real time (up to 10 s).
-        static void WaitFor(Func<bool> condition, string what)
-        {
-            for (int i = 0; i < 1000 && !condition(); i++)
-            {
-                GameBoot.Frames(1);
-                System.Threading.Thread.Sleep(10);
-            }
-            Assert.True(condition(), what);
-        }
-
         [Fact]
         public void InitRunsMainLuaCachesDispatchAndRunsAgainAfterDispose()
         {
@@ -75,7 +64,7 @@ namespace GameTests
                 XLuaManager.Instance.CleanLuaGameAndRebuild();
                 Assert.Equal(true, GameBoot.Lua("return LuaGame.MainPlayer.info == nil and LuaGame.inform ~= oldInform"));
 
-                WaitFor(() => accept.IsCompleted && Game.Instance.GetNet().IsConnected(), "the game did not connect");
+                GameBoot.WaitFor(() => accept.IsCompleted && Game.Instance.GetNet().IsConnected(), "the game did not connect", 10);
                 XLuaManager.Instance.RequestMainPlayerInfo("card9", false);
                 GameBoot.Frames(2);
                 NetworkStream stream = accept.Result.GetStream();
@@ -87,7 +76,7 @@ namespace GameTests
                 Assert.Equal("card9|0", Encoding.UTF8.GetString(sent.GetBytes()));
                 // The server's answer with the same command comes back through MsgRouter.
                 stream.Write(frame);
-                WaitFor(() => "card9".Equals(GameBoot.Lua("return LuaGame.MainPlayer.info and LuaGame.MainPlayer.info.idCard")), "no answer reached Lua");
+                GameBoot.WaitFor(() => "card9".Equals(GameBoot.Lua("return LuaGame.MainPlayer.info and LuaGame.MainPlayer.info.idCard")), "no answer reached Lua", 10);
                 accept.Result.Close();
             }
             finally
@@ -164,14 +153,14 @@ namespace GameTests
                     CS.HttpText.Get(root .. '/missing', function(t) got.three = t end, function(e) got.fail = e end)
                     CS.HttpText.Get(root .. '/four', function(t) got.four = t end, nil, true)
                     got.bad = select(2, pcall(CS.HttpText.Get, root, 'not a function'))");
-                WaitFor(() => GameBoot.Lua("return got.two and got.fail and got.four") != null, "requests did not finish");
+                GameBoot.WaitFor(() => GameBoot.Lua("return got.two and got.fail and got.four") != null, "requests did not finish", 10);
                 Assert.Equal("text of /two", GameBoot.Lua("return got.two"));
                 Assert.Null(GameBoot.Lua("return got.three"));
                 Assert.Contains("404", (string)GameBoot.Lua("return got.fail"));
                 Assert.Contains("invalid arguments to HttpText.Get", (string)GameBoot.Lua("return got.bad"));
                 // Asked again with the cache on, /four comes from the cache: the server sees it once.
                 Do("CS.HttpText.Get(CS.Define.WEB_ROOT .. '/four', function(t) got.again = t end, nil, true)");
-                WaitFor(() => GameBoot.Lua("return got.again") != null, "cached request did not finish");
+                GameBoot.WaitFor(() => GameBoot.Lua("return got.again") != null, "cached request did not finish", 10);
                 lock (hits)
                 {
                     Assert.Single(hits, h => h.EndsWith("/four"));

@@ -35,19 +35,7 @@ namespace GameTests
         {
             StartServer();
             GameBoot.Start();
-            Wait(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, "the game did not connect");
-        }
-
-        /// <summary>Runs frames until the condition holds, for up to 20 s of real time (the sockets run on other threads).</summary>
-        private static void Wait(Func<bool> condition, string what)
-        {
-            DateTime end = DateTime.UtcNow.AddSeconds(20);
-            while (!condition() && DateTime.UtcNow < end)
-            {
-                GameBoot.Frames(1);
-                Thread.Sleep(2);
-            }
-            Assert.True(condition(), what);
+            GameBoot.WaitFor(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, "the game did not connect");
         }
 
         private static byte[] GameCmd(int cmd, string payload)
@@ -80,7 +68,7 @@ namespace GameTests
                 CS.XLuaManager.Instance:SendLuaMsg(7, 'a\0\255b')
                 CS.XLuaManager.Instance:SendLuaMsg(8, '')
                 CS.XLuaManager.Instance:SendLuaMsg(7, 'xyz')");
-            Wait(() => Convert.ToInt32(GameBoot.Lua("return #H5got")) == 3, "the echoes did not reach MsgRouter");
+            GameBoot.WaitFor(() => Convert.ToInt32(GameBoot.Lua("return #H5got")) == 3, "the echoes did not reach MsgRouter");
             Assert.Equal(new[] { GameCmd(7, "a\0\u00ffb"), GameCmd(8, ""), GameCmd(7, "xyz") }, m_frames.ToArray());
             Assert.Equal(true, GameBoot.Lua(@"return H5got[1] == '7:a\0\255b' and H5got[2] == '8:' and H5got[3] == '7:xyz'"));
         }
@@ -90,7 +78,7 @@ namespace GameTests
         {
             BootConnected();
             m_server.SendCheckAsk();
-            Wait(() => m_frames.Any(f => f.SequenceEqual(Server.Body(Server.COMCMD_CHECK_ANSWER))), "no check answer");
+            GameBoot.WaitFor(() => m_frames.Any(f => f.SequenceEqual(Server.Body(Server.COMCMD_CHECK_ANSWER))), "no check answer");
         }
 
         /// <summary>The player tells the tip view of a focus loss and its regain; the reconnect tip comes up.</summary>
@@ -102,11 +90,6 @@ namespace GameTests
             TipChoiceUnit tip = tips.transform.Find("NodeChoice").GetComponentsInChildren<TipChoiceUnit>(false).FirstOrDefault();
             Assert.True(tip != null, "no reconnect tip");
             return tip;
-        }
-
-        private static void Click(Component button)
-        {
-            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 
         [Fact]
@@ -123,7 +106,7 @@ namespace GameTests
             try
             {
                 GameBoot.Start();
-                Wait(() => csThreads.Count == 1, "the failure did not reach C#");
+                GameBoot.WaitFor(() => csThreads.Count == 1, "the failure did not reach C#");
                 GameBoot.Frames(5);
                 Assert.False(Game.Instance.GetNet().IsConnected());
                 Assert.DoesNotContain(GameBoot.Logs, l => l.StartsWith("Exception"));
@@ -131,15 +114,15 @@ namespace GameTests
                 // Yes on the tip with still nothing listening: the failure reaches Lua as well.
                 GameBoot.Lua(@"H5failed = nil
                     LuaGame.inform:Listen('NetConnectFailed', function() H5failed = CS.System.Environment.CurrentManagedThreadId end)");
-                Click(ReconnectTipAfterFocusRegained().m_BtnYes);
-                Wait(() => GameBoot.Lua("return H5failed") != null, "the failure did not reach Lua");
+                GameBoot.Click(ReconnectTipAfterFocusRegained().m_BtnYes);
+                GameBoot.WaitFor(() => GameBoot.Lua("return H5failed") != null, "the failure did not reach Lua");
                 Assert.Equal(mainThread, Convert.ToInt32(GameBoot.Lua("return H5failed")));
                 Assert.Equal(new[] { mainThread, mainThread }, csThreads.ToArray());
 
                 StartServer();
                 TipChoiceUnit tip = ReconnectTipAfterFocusRegained();
-                Click(tip.m_BtnYes);
-                Wait(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, "the tip did not reconnect");
+                GameBoot.Click(tip.m_BtnYes);
+                GameBoot.WaitFor(() => Game.Instance.GetNet().IsConnected() && m_accepted == 1, "the tip did not reconnect");
                 Assert.False(tip.gameObject.activeSelf);
             }
             finally
@@ -156,12 +139,12 @@ namespace GameTests
                 MsgRouter.Register(9, function(bytes) H5got = bytes end)
                 CS.XLuaManager.Instance:SendLuaMsg(9, string.rep('x', {Message.MSG_LEN_MAX}))
                 CS.XLuaManager.Instance:SendLuaMsg(9, 'ok')");
-            Wait(() => "ok".Equals(GameBoot.Lua("return H5got")), "the message after the refused one was not echoed");
+            GameBoot.WaitFor(() => "ok".Equals(GameBoot.Lua("return H5got")), "the message after the refused one was not echoed");
             Assert.True(Logged("[Error] m_sock.Send, msgLen > " + Message.MSG_LEN_MAX), "no send refusal logged");
             Assert.Equal(new[] { GameCmd(9, "ok") }, m_frames.ToArray());
 
             m_server.Broadcast(new byte[Message.MSG_LEN_MAX + 1]);
-            Wait(() => m_closed == 1, "the refused frame did not end the connection");
+            GameBoot.WaitFor(() => m_closed == 1, "the refused frame did not end the connection");
             Assert.True(Logged("[Error] m_sock.Receive, msgLen" + (Message.MSG_LEN_MAX + 1)), "no receive refusal logged");
             GameBoot.Frames(5);
             Assert.False(Game.Instance.GetNet().IsConnected());

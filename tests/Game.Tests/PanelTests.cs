@@ -50,11 +50,6 @@ namespace GameTests
             return UIManager.Instance.transform.Find("Canvas/" + path);
         }
 
-        static void Click(Transform button)
-        {
-            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        }
-
         // How many units under a tip node are shown.
         static int Shown(string node)
         {
@@ -105,7 +100,7 @@ namespace GameTests
                 tips:ShowHint('i', CS.eHintType.Info) tips:ShowHint('w', CS.eHintType.Warn) tips:ShowHint('e', 3)");
             Transform dialog = Node("NodeTip/NodeDialog").GetChild(0);
             Assert.Equal("hello", Text(dialog));
-            Click(dialog.Find("btnClose"));
+            GameBoot.Click(dialog.Find("btnClose"));
             Assert.False(dialog.gameObject.activeSelf);
 
             Transform hints = Node("NodeTip/NodeHint");
@@ -121,10 +116,10 @@ namespace GameTests
             GameBoot.Lua("yes, no = 0, 0 CS.Tips.Instance:ShowChoice('sure?', function() yes = yes + 1 end, function() no = no + 1 end)");
             Transform choice = Node("NodeTip/NodeChoice").GetChild(0);
             Assert.Equal("sure?", Text(choice));
-            Click(choice.Find("btnYes"));
+            GameBoot.Click(choice.Find("btnYes"));
             GameBoot.Lua("CS.Tips.Instance:ShowChoice('again?', function() yes = yes + 1 end, function() no = no + 1 end)");
             Assert.Equal(1, Node("NodeTip/NodeChoice").childCount);
-            Click(choice.Find("btnClose"));
+            GameBoot.Click(choice.Find("btnClose"));
             GameBoot.Lua("CS.Tips.Instance:ShowChoice('third', function() yes = yes + 1 end, function() no = no + 1 end)");
             Assert.Equal(1, Shown("NodeChoice"));
             GameBoot.Lua("CS.Tips.Instance:HideChoice()");
@@ -246,17 +241,17 @@ namespace GameTests
         {
             GameBoot.Lua("CS.UIManager.Instance:LuaShow('X', 'ui/x')");
             Transform bar = Node("NodeUI/X/NodeTop/FullTopLeftUI");
-            Click(bar.Find("BtnBack"));
+            GameBoot.Click(bar.Find("BtnBack"));
             Assert.False(UIManager.Instance.IsUIShow("X"));
 
             GameBoot.Lua("CS.UIManager.Instance:LuaShow('X', 'ui/x')");
-            Click(bar.Find("BtnReturn"));
+            GameBoot.Click(bar.Find("BtnReturn"));
             Assert.False(UIManager.Instance.IsUIShow("X"));
             Assert.True(UIManager.Instance.IsUIShow("Main/MainUI"));
             Assert.Equal("Main/MainUI", UIManager.Instance.GetCurUI().name);
 
             GameBoot.Lua("CS.UIManager.Instance:LuaShow('X', 'ui/x')");
-            Click(bar.Find("BtnHelp"));
+            GameBoot.Click(bar.Find("BtnHelp"));
             GameBoot.Assert(() => Shown("NodeHint") == 1, 10, "help shows its hint");
             Assert.Equal("没有功能说明", Text(Node("NodeTip/NodeHint").GetChild(0), "spBg/txtText"));
         }

@@ -14,17 +14,6 @@ namespace GameTests
     /// <summary>The game's start through VH515 and the frame loop, its panels, auto-close and timers.</summary>
     public class StartTests
     {
-        // Runs frames until the condition holds, waiting on sockets in real time (up to 10 s).
-        static void WaitFor(Func<bool> condition, string what)
-        {
-            for (int i = 0; i < 1000 && !condition(); i++)
-            {
-                GameBoot.Frames(1);
-                System.Threading.Thread.Sleep(10);
-            }
-            Assert.True(condition(), what);
-        }
-
         static byte[] Read(NetworkStream stream, int n)
         {
             var b = new byte[n];
@@ -82,7 +71,7 @@ namespace GameTests
 
                 // MainLoop starts after Init and then runs the network each frame: each ask is answered within one frame.
                 Task<TcpClient> accept = server.AcceptTcpClientAsync();
-                WaitFor(() => accept.IsCompleted && Game.Instance.GetNet().IsConnected(), "the game did not connect");
+                GameBoot.WaitFor(() => accept.IsCompleted && Game.Instance.GetNet().IsConnected(), "the game did not connect", 10);
                 Assert.True(GameBoot.Logs.FindIndex(l => l.Contains("[Net] connecting")) > GameBoot.Logs.FindIndex(l => l.Contains("XLuaManager.Init()")));
                 NetworkStream stream = accept.Result.GetStream();
                 stream.ReadTimeout = 5000;
@@ -148,7 +137,7 @@ namespace GameTests
             Assert.Equal(0, plain.transform.childCount);
             Assert.Contains(GameBoot.Logs, l => l.Contains("prefabPath:Prefab/UI/UIBase"));
 
-            ExecuteEvents.Execute(normal.transform.Find("btnClose").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            GameBoot.Click(normal.transform.Find("btnClose"));
             Assert.False(ui.IsUIShow("UIBaseNormal"));
             ui.Show<UIBaseNormal>();
             ui.Hide("UIBaseNormal");
