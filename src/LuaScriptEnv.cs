@@ -64,7 +64,8 @@ internal class LuaScriptEnv
 
     public void Start() { m_start?.Call(); }
     public void OnEnable() { m_onEnable?.Call(); }
-    public void OnDisable() { m_onDisable?.Call(); }
+    // Unity disables and destroys the scene's objects after OnApplicationQuit has disposed the Lua VM.
+    public void OnDisable() { if (!VH515.s_disposed) m_onDisable?.Call(); }
     public void Update() { m_update?.Call(); }
-    public void OnDestroy() { m_onDestroy?.Call(); }
+    public void OnDestroy() { if (!VH515.s_disposed) m_onDestroy?.Call(); }
 }

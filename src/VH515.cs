@@ -6,8 +6,14 @@ using UnityEngine;
 /// </summary>
 public class VH515 : MonoBehaviour
 {
+    /// <summary>Set on quit once the Lua VM is disposed: the scene's Lua scripts are called no more.</summary>
+    internal static bool s_disposed;
+
     void Awake()
     {
+        s_disposed = false;
+        // Kept across scene loads: its Update is the main loop and its quit disposes the game.
+        DontDestroyOnLoad(gameObject);
         ResourcesManager.Instance.resourcesLoader.InstantiatePrefab("Prefab/Boot", null);
         UIManager.Instance.Show<UISplash>();
     }
@@ -23,5 +29,6 @@ public class VH515 : MonoBehaviour
     void OnApplicationQuit()
     {
         Game.Instance.Dispose();
+        s_disposed = true;
     }
 }

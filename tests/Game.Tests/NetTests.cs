@@ -152,11 +152,23 @@ namespace GameTests
         }
 
         [Fact]
-        public void GameDisposeClosesTheConnection()
+        public void AfterASceneLoadMessagesComeBackAndAQuitWithALuaPanelOpenDisposesOnceAndClosesTheConnection()
         {
             BootConnected();
+            GameBoot.Lua("CS.XLuaManager.Instance:LuaCallLoadingScene('BattlePve1', true) CS.XLuaManager.Instance:OnLoadingGetData(101)");
+            GameBoot.WaitFor(() => Loading.Instance.m_stepCur == 101, "the loading screen did not end");
+            Assert.Equal("BattlePve1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            GameBoot.Lua(@"H5got = nil
+                MsgRouter.Register(7, function(bytes) H5got = bytes end)
+                CS.XLuaManager.Instance:SendLuaMsg(7, 'after')
+                -- The panel's script table falls back to _G: these become MainUI's OnDisable and OnDestroy.
+                function OnDisable() end  function OnDestroy() end
+                CS.UIManager.Instance:LuaShow('Main/MainUI', 'UI/Main/MainUI.lua')");
+            GameBoot.WaitFor(() => "after".Equals(GameBoot.Lua("return H5got")), "no answer after the scene load");
             GameBoot.Quit();
-            Assert.True(Logged("Game.Dispose()."));
+            Assert.Single(GameBoot.Logs, l => l.Contains("Game.Dispose()."));
+            Assert.Single(GameBoot.Logs, l => l.Contains("XLuaManager.Dispose()"));
+            Assert.DoesNotContain(GameBoot.Logs, l => l.Contains("Exception"));
             Assert.True(SpinWait.SpinUntil(() => m_closed == 1, 20000), "the server did not see the connection close");
         }
     }
