@@ -18,9 +18,10 @@ public class UITabPage : MonoBehaviour
     public void InitUI(UITabPageData _data, int _selectLuaIdx)
     {
         // Old tabs and pages are cleared first. Indices restart at 0 and overwrite the map entries
-        // with the same keys.
+        // with the same keys, and no page is selected yet.
         tfTabs.RemoveAllChild();
         tfPages.RemoveAllChild();
+        mLastSelectIdx = -1;
         var tabPrefab = _data.tabPrefab; var tabScript = _data.tabScript;
         BaseAssetsLoader mLoader = ResourcesManager.Instance.loader;
         for (int i = 0; i < _data.list.Length; i++)

@@ -168,9 +168,12 @@ namespace UnityEngine
             get { return (float)Player.Step; }
         }
 
+        static readonly System.Diagnostics.Stopwatch s_sinceStartup = System.Diagnostics.Stopwatch.StartNew();
+
+        // Wall-clock seconds since the player started, whatever the frame rate.
         public static float realtimeSinceStartup
         {
-            get { return (float)Player.s_unscaledTime; }
+            get { return (float)s_sinceStartup.Elapsed.TotalSeconds; }
         }
 
         public static int frameCount

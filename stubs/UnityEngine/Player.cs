@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
         internal static readonly ConcurrentQueue<Action> s_mainThreadQueue = new ConcurrentQueue<Action>();
         internal static int s_mainThread;
-        internal static double s_time, s_unscaledTime;
+        internal static double s_time;
         internal static bool s_endOfFrame;
 
         public static int FrameCount { get; private set; }
@@ -34,7 +34,6 @@ namespace UnityEngine
             s_mainThread = Environment.CurrentManagedThreadId;
             FrameCount++;
             s_time += Step * Time.timeScale;
-            s_unscaledTime += Step;
             Action queued;
             while (s_mainThreadQueue.TryDequeue(out queued))
             {
@@ -486,7 +485,7 @@ namespace UnityEngine
             {
             }
             FrameCount = 0;
-            s_time = s_unscaledTime = 0;
+            s_time = 0;
             Time.timeScale = 1f;
             QuitRequested = false;
             Resources.ClearCache();

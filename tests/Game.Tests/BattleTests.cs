@@ -104,7 +104,11 @@ namespace GameTests
             GameBoot.Assert(() => !round.gameObject.activeSelf, 30, "AutoLeave plays leave and hides");
             Assert.Equal(new[] { "leave" }, clips);
 
-            GameBoot.Lua("broken = loader:LoadSpineGfx(battle, gfxRows[2003])");
+            // An effect whose skeleton data is empty, written for this case.
+            Resources.Root = GameBoot.ResourcesWith(new Dictionary<string, string> { { "Spine/Gfx/gfx_empty/gfx_empty_SkeletonData.asset", "" } });
+            GameBoot.Lua("broken = loader:LoadSpineGfx(battle, {id = 2003, name = 'gfx_empty', enter = 'enter', animation = 'loop', leave = 'leave', layer2 = '', audio = ''})");
+            System.IO.Directory.Delete(Resources.Root, true);
+            Resources.Root = null;
             Assert.Contains(hints, h => h.StartsWith("请检查特效or配置. gfx.name:gfx_empty, cid:2003"));
             Inform<TipData>.Cancel(eInfomId.TipHint, onHint);
 
@@ -225,12 +229,17 @@ namespace GameTests
             Assert.Equal("mat_shadow_select", renderer.material.name);
 
             GameBoot.Lua("fps = CS.UnityEngine.GameObject('fps'):AddComponent(typeof(CS.ShowFPS))");
-            GameBoot.Frames(40);
+            // A frame each 100 ms of real time or more: the rate shown is at most 10.
+            for (int i = 0; i < 12; i++)
+            {
+                GameBoot.Frames(1);
+                System.Threading.Thread.Sleep(100);
+            }
             Assert.DoesNotContain(GUI.drawCalls, c => c.text != null && c.text.StartsWith("FPS:"));
             GameBoot.Lua("fps:SwitchDrawInGUI()");
             GameBoot.Frames(1);
             string label = GUI.drawCalls.Find(c => c.text != null).text;
-            Assert.InRange(float.Parse(label.Substring(4)), 29.9f, 30.1f);
+            Assert.InRange(float.Parse(label.Substring(4)), 1f, 10.1f);
 
             GameBoot.Lua("CS.Drawing.DrawLine(CS.UnityEngine.Vector2(10, 20), CS.UnityEngine.Vector2(40, 60), CS.UnityEngine.Color(1, 0, 0, 1))");
             var line = GUI.drawCalls[GUI.drawCalls.Count - 1];

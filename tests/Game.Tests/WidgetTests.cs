@@ -128,6 +128,10 @@ namespace GameTests
             Assert.Equal("001", string.Concat(tabs.mTabMap.Values.Select(t => t.tglSelf.isOn ? "1" : "0")));
             Lua("(...):SelectTab(1)", tabs);
             Assert.Equal("010", Shown(tabs.tfPages));
+            // A reopened panel builds its tabs again: the page of the tab selected anew shows.
+            Lua("(...):InitUI({tabPrefab = 'W/Tab', tabScript = 'W/Ctrl', list = {{text = 'A', prefab = 'W/Page', script = 'W/Ctrl'}, {text = 'B', prefab = 'W/Page', script = 'W/Ctrl'}}}, 2)", tabs);
+            GameBoot.Frames(1);
+            Assert.Equal("01", Shown(tabs.tfPages));
         }
 
         static void Drag(float x0, float x1, float y = 50)
@@ -189,7 +193,13 @@ namespace GameTests
             {
                 Input.SetMouseButton(0, press.Value);
             }
-            GameBoot.Frames(frames);
+            // Long presses are timed by the client clock: the frames run at the player's 30 a second of real time.
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 1; i <= frames; i++)
+            {
+                GameBoot.Frames(1);
+                System.Threading.Thread.Sleep(Math.Max(0, i * 1000 / 30 - (int)clock.ElapsedMilliseconds));
+            }
         }
 
         // Lua's log of the relays, with each run of one entry counted: "a;b*3;".
@@ -282,7 +292,7 @@ namespace GameTests
             Mouse(500, 300, true, 60);
             Mouse(500, 300, false);
             Assert.InRange(num.Value, 4f, 5f);
-            Mouse(500, 300, true, 300);
+            Mouse(500, 300, true, 180);
             Mouse(500, 300, false);
             Assert.Equal(10f, num.Value);
             Assert.Equal("10", num.TextValue.text);
