@@ -11,6 +11,8 @@ public class AddressableLoader : BaseAssetsLoader
 {
     //资源组名列表是否正在加载
     private bool m_isLoadingGroupList = false;
+    //资源列表中的资源是否正在加载
+    private bool m_isLoadingAssets = false;
 
     private static int m_assetsLoadTaskSize = 2; // 每次加载数量
     private static int m_curAssetsLoadTaskCount = 0; // 当前正在加载的数量
@@ -55,17 +57,21 @@ public class AddressableLoader : BaseAssetsLoader
 
     public override void LoadResourcesByArr(List<string> assetPathList, StartLoadCallback startLoadCallback, ElementCompletedCallback elementCompletedCallback, AllCompletedCallback allCompletedCallback, bool notDestroy = false)
     {
-        if (m_isLoadingGroupList)
+        // A request is refused until the previous one has completed, since they share the lists
+        // and callbacks below.
+        if (m_isLoadingGroupList || m_isLoadingAssets)
         {
             Debug.LogError("!m_isLoadingGroupList. 正在加载资源列表中");
             return;
         }
 
         m_isLoadingGroupList = true;
+        m_isLoadingAssets = true;
 
         m_startLoadCallback = startLoadCallback;
         m_elementCompletedCallback = elementCompletedCallback;
-        m_allCompletedCallback = allCompletedCallback;
+        // The busy flag clears before the caller's callback, so the caller can chain a request.
+        m_allCompletedCallback = delegate { m_isLoadingAssets = false; allCompletedCallback?.Invoke(); };
         m_GetFullAddressableNameDicCallback = OnLoadResourcesByArrGetFullAddressableNameListCompleted;
         m_notDestroy = notDestroy;
 
@@ -158,8 +164,7 @@ public class AddressableLoader : BaseAssetsLoader
     private void _LoadResourcesByArr(int curLoadIdx, int countDataIdx, int totalAssetsCount, bool notDestroy = false)
     {
         // Groups are picked by position in the dictionary, so the group dictionary must not change
-        // while this chain runs; a new request is refused only while group locations are still
-        // being fetched, not while assets are loading.
+        // while this chain runs; a new request is refused until the chain has completed.
         KeyValuePair<string, Dictionary<Type, List<string>>> groupNameValuePair = m_fullAddressableNameDic.ElementAt(curLoadIdx);
         string groupName = groupNameValuePair.Key;
 
@@ -205,7 +210,7 @@ public class AddressableLoader : BaseAssetsLoader
                 {
                     m_resourcesHandleList.Add(type, new Dictionary<string, object>());
                 }
-                m_resourcesHandleList[type].Add(name, resourcesHandle);
+                m_resourcesHandleList[type][name] = resourcesHandle;
 
                 int loadCount = ++m_loadCountDataArray[countDataIdx];
 
@@ -301,9 +306,7 @@ public class AddressableLoader : BaseAssetsLoader
     //根据资源类型加载数据
     private void __LoadResourcesByArr<T1>(Type type, List<string> keys, LoadOneAssetCallback loadOneAssetCallback, LoadAllAssetsCallback loadAllAssetsCallback, bool notDestroy = false) where T1 : UnityEngine.Object
     {
-        // The per-type done count is compared with keys.Count, so every key must complete; a key
-        // skipped as already held in a handle cache never adds to the count, and then this type
-        // and its group never report done.
+        // The per-type done count is compared with keys.Count, so every key must complete.
         int totalLoadCount = keys.Count;
 
         m_loadCountDataArray.Add(m_lastLoadCountDataIdx, 0);
@@ -315,6 +318,18 @@ public class AddressableLoader : BaseAssetsLoader
             m_lastLoadCountDataIdx = Int32.MinValue;
         }
 
+        // A key already held in a handle cache (listed in an earlier group too) counts as loaded
+        // with that handle, so this type and its group still report done.
+        Action<string, System.Object> countHeldKey = delegate (string key, System.Object handle)
+        {
+            int loadCount = ++m_loadCountDataArray[dataIdx];
+            loadOneAssetCallback?.Invoke(key, handle);
+            if (loadCount == totalLoadCount)
+            {
+                loadAllAssetsCallback?.Invoke();
+            }
+        };
+
         for (int i = 0; i < keys.Count; i++)
         {
             string key = keys[i];
@@ -322,10 +337,12 @@ public class AddressableLoader : BaseAssetsLoader
             if (m_resourcesManager.m_assetsCacheHandle.ContainsKey(key))
             {
                 Debug.LogWarning("repeated. res:" + key);
+                countHeldKey(key, m_resourcesManager.m_assetsCacheHandle[key]);
             }
             else if (m_resourcesManager.m_notDestroyAssetsCacheHandle.ContainsKey(key))
             {
                 Debug.LogWarning("repeated 2. res:" + key);
+                countHeldKey(key, m_resourcesManager.m_notDestroyAssetsCacheHandle[key]);
             }
             else
             {
@@ -378,10 +395,11 @@ public class AddressableLoader : BaseAssetsLoader
         m_groupNameList.Clear();
         for (int i = 0; i < addressableNameList.Count; i++)
         {
-            // Several asset paths can share a group; each group is fetched once.
+            // Several asset paths can share a group; each group is fetched once, and an empty
+            // group name is not fetched at all.
             string groupName = m_resourcesManager.GetGroupName(addressableNameList[i]);
 
-            if (!m_groupNameList.Contains(groupName))
+            if (!string.IsNullOrEmpty(groupName) && !m_groupNameList.Contains(groupName))
             {
                 m_groupNameList.Add(groupName);
             }
@@ -391,12 +409,17 @@ public class AddressableLoader : BaseAssetsLoader
         // arrive.
         m_fullAddressableNameDic.Clear();
 
+        // With no group to fetch, the follow-up step runs at once.
+        if (m_groupNameList.Count == 0)
+        {
+            m_GetFullAddressableNameDicCallback?.Invoke();
+            m_isLoadingGroupList = false;
+        }
+
         //根据组名获取资源列表
         for (int i = 0; i < m_groupNameList.Count; i++)
         {
             string groupName = m_groupNameList[i];
-            // A null or empty group name is skipped but stays in m_groupNameList, so the finished
-            // count checked later can never reach the list size while such a name is present.
             if (string.IsNullOrEmpty(groupName))
             {
                 continue;
@@ -453,11 +476,14 @@ public class AddressableLoader : BaseAssetsLoader
 
     public override void LoadLuaTextAsset(ElementCompletedCallback elementCompletedCallback, AllCompletedCallback allCompletedCallback)
     {
-        if (m_isLoadingGroupList)
+        if (m_isLoadingGroupList || m_isLoadingAssets)
         {
             Debug.LogError("!m_isLoadingGroupList. 正在加载资源列表中");
             return;
         }
+
+        m_isLoadingGroupList = true;
+        m_isLoadingAssets = true;
 
         // The lua folder path becomes a group name by replacing '/' with the group keyword,
         // matching the format GetGroupName produces for other paths.
@@ -466,7 +492,7 @@ public class AddressableLoader : BaseAssetsLoader
 
         m_startLoadCallback = null;
         m_elementCompletedCallback = elementCompletedCallback;
-        m_allCompletedCallback = allCompletedCallback;
+        m_allCompletedCallback = delegate { m_isLoadingAssets = false; allCompletedCallback?.Invoke(); };
         m_GetFullAddressableNameDicCallback = OnLoadLuaTextAssetGetFullAddressableNameListCompleted;
         // Lua text assets go into their own cache with one shared handle, so notDestroy plays no
         // part here.

@@ -424,6 +424,12 @@ public abstract class BaseAssetsLoader
         tfTemp.localRotation = Quaternion.Euler(-50, 0, 0);
         //go model
         var modelTemp = LoadSkeletonAnimFromData("Spine/Model/", name, modelCfg.idle.Trim());
+        // Without its skeleton data the object is not left half built.
+        if (modelTemp == null)
+        {
+            GameObject.Destroy(goTemp);
+            return null;
+        }
         modelTemp.gameObject.name = "model";
         modelTemp.transform.SetParent(tfTemp);
         modelTemp.transform.localPosition = Vector3.zero;
@@ -454,6 +460,12 @@ public abstract class BaseAssetsLoader
         tfTemp.localRotation = Quaternion.Euler(-50, 0, 0);
         //go model
         var modelTemp = LoadSkeletonAnimFromData("Spine/Model/", name, modelCfg.idle.Trim());
+        // Without its skeleton data the object is not left half built.
+        if (modelTemp == null)
+        {
+            GameObject.Destroy(goTemp);
+            return null;
+        }
         modelTemp.gameObject.name = "model";
         modelTemp.transform.SetParent(tfTemp);
         modelTemp.transform.localPosition = Vector3.zero;
@@ -470,9 +482,10 @@ public abstract class BaseAssetsLoader
         goGfx.name = "goGfx_" + _cfg.name.Trim();
         var skeletonAnimation = LoadSkeletonAnimFromData("Spine/Gfx/", _cfg.name.Trim(), null);
         // If the skeleton fails to load, the gfxBase instance already placed under the parent is
-        // left there and null is returned.
+        // removed again and null is returned.
         if (skeletonAnimation == null)
         {
+            GameObject.Destroy(goGfx);
             return null;
         }
         skeletonAnimation.gameObject.name = "view";
@@ -520,6 +533,7 @@ public abstract class BaseAssetsLoader
             var skeletonAnimation2 = LoadSkeletonAnimFromData("Spine/Gfx/", _cfg.name.Trim(), null);
             if (skeletonAnimation2 == null)
             {
+                GameObject.Destroy(goGfx);
                 return null;
             }
             skeletonAnimation2.gameObject.name = "view2";
@@ -542,6 +556,11 @@ public abstract class BaseAssetsLoader
     {
         var goH = LoadGo("Prefab/Common/", "gfxBase", _tfParent);
         var skeletonAnimation = LoadSkeletonAnimFromData("Spine/Gfx/", cfg.name, null);
+        if (skeletonAnimation == null)
+        {
+            GameObject.Destroy(goH);
+            return null;
+        }
         skeletonAnimation.gameObject.name = "view";
         skeletonAnimation.transform.SetParent(goH.transform);
         // Assumes the skeleton has at least one animation; anims[0] is the fallback when no name

@@ -43,12 +43,15 @@ public class BattleCameraMouseCtrl : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Down and up are each handled alone in their frame, so the drag pick does not run on
-        // those frames.
+        // Down and up are each handled in their frame, so the drag pick does not run on those
+        // frames; a tap whose press and release fall in one frame is handled as both.
         if (Input.GetMouseButtonDown(0))
         {
             OnMouseLeftClickDown();
-            return;
+            if (!Input.GetMouseButtonUp(0))
+            {
+                return;
+            }
         }
         if (Input.GetMouseButtonUp(0))
         {

@@ -30,7 +30,7 @@ public class Drawing
 
 	public static void DrawLine(Vector2 pointA, Vector2 pointB)
 	{
-		DrawLine(pointA, pointB, GUI.contentColor, 1.5f);
+		DrawLine(pointA, pointB, GUI.contentColor, 1.0f);
 	}
 
 	public static void DrawLine(Vector2 pointA, Vector2 pointB, Color color)

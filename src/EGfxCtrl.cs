@@ -171,10 +171,10 @@ public class EGfxCtrl : MonoBehaviour
             m_Spine.state.SetAnimation(0, m_anim, _isLoop);
 
             //第二层spine动画
-            if (m_Spine2 != null)
+            if (m_Spine2 != null && m_layer2Anim != null)
             {
                 // The second layer only gets a clip when the config names one that exists;
-                // otherwise m_layer2Anim stays null and is passed as it is.
+                // otherwise it is left as it is.
                 m_Spine2.state.SetAnimation(0, m_layer2Anim, _isLoop);
             }
 
@@ -206,7 +206,7 @@ public class EGfxCtrl : MonoBehaviour
             m_Spine.state.SetAnimation(0, m_anim, _isLoop);
 
             //第二层spine动画
-            if (m_Spine2 != null)
+            if (m_Spine2 != null && m_layer2Anim != null)
             {
                 m_Spine2.state.SetAnimation(0, m_layer2Anim, _isLoop);
             }
@@ -243,7 +243,7 @@ public class EGfxCtrl : MonoBehaviour
             m_Spine.state.SetAnimation(0, m_anim, true);
 
             //第二层spine动画
-            if (m_Spine2 != null)
+            if (m_Spine2 != null && m_layer2Anim != null)
             {
                 m_Spine2.state.SetAnimation(0, m_layer2Anim, true);
             }

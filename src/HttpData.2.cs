@@ -39,9 +39,10 @@ public partial class HttpData
                 // units HttpCommon.GetTimestamp uses.
                 long cost = HttpCommon.GetTimestamp() - start;
                 byte[] data = webRequest.downloadHandler.data;
-                // A body that does not decode or parse throws here, inside the callback, and
-                // failCallback is not called.
-                var content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(data));
+                // A body that does not decode or parse is a failure.
+                TotalContent content;
+                try { content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(data)); }
+                catch (Exception e) { failCallback?.Invoke(e.Message); return; }
                 ProtocolMsg msg = new ProtocolMsg(content, cost, url);
                 successCallback?.Invoke(msg);
             }
@@ -73,7 +74,9 @@ public partial class HttpData
             else
             {
                 byte[] data = webRequest.downloadHandler.data;
-                var content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(data));
+                TotalContent content;
+                try { content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(data)); }
+                catch (Exception e) { failCallback?.Invoke(e.Message); return; }
                 // No start time is taken for POST, so the reported cost is always 0.
                 ProtocolMsg msg = new ProtocolMsg(content, 0, url);
                 successCallback?.Invoke(msg);
@@ -93,7 +96,8 @@ public partial class HttpData
         if (HttpCommon.Cache)
         {
             //先从缓存中获取协议内容
-            logicUrl = Http.MD5(url);
+            // A POST is keyed by its form too, so another form's answer is never reused for it.
+            logicUrl = Http.MD5(form == null ? url : "POST " + url + "?" + System.Text.Encoding.UTF8.GetString(form.data));
             string cachePath = Path.Combine(HttpCommon.CacheDirectory, logicUrl);
             if (File.Exists(cachePath))
             {

@@ -42,7 +42,10 @@ public static partial class HttpData
         {
             if (successCallback != null)
             {
-                var content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(unityWebRequest.downloadHandler.data));
+                // A body that does not decode or parse is a failure.
+                TotalContent content;
+                try { content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(unityWebRequest.downloadHandler.data)); }
+                catch (System.Exception) { HttpCommon.CallFailCallback(failCallback); yield break; }
                 successCallback(new ProtocolMsg(content, HttpCommon.GetTimestamp() - start, url));
             }
         }
@@ -81,7 +84,10 @@ public static partial class HttpData
         {
             if (successCallback != null)
             {
-                var content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(unityWebRequest.downloadHandler.data));
+                // A body that does not decode or parse is a failure.
+                TotalContent content;
+                try { content = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(unityWebRequest.downloadHandler.data)); }
+                catch (System.Exception) { HttpCommon.CallFailCallback(failCallback); yield break; }
                 successCallback(new ProtocolMsg(content, HttpCommon.GetTimestamp() - start, url));
             }
         }

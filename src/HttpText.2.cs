@@ -73,7 +73,8 @@ public partial class HttpText
         string logicUrl = string.Empty;
         if (HttpCommon.Cache)
         {
-            logicUrl = Http.MD5(url);
+            // A POST is keyed by its form too, so another form's answer is never reused for it.
+            logicUrl = Http.MD5(form == null ? url : "POST " + url + "?" + System.Text.Encoding.UTF8.GetString(form.data));
             string cachePath = Path.Combine(HttpCommon.CacheDirectory, logicUrl);
             if (File.Exists(cachePath))
             {

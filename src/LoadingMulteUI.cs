@@ -25,7 +25,8 @@ public class LoadingMulteUI : UIBase
     // Runs on every show (not only the first, as Start would), so a reused panel feeds its steps again.
     private void OnEnable()
     {
-        UpdateProcess(0,0);
+        UpdateProcess(0,0, sdProcess1, txtProcess1);
+        UpdateProcess(0,0, sdProcess2, txtProcess2);
         tempStep = 0;
         // Started by name, so the string must match the method; 100 matches the scene steps in
         // LoadingMulte.Start.
@@ -42,24 +43,26 @@ public class LoadingMulteUI : UIBase
     {
         int valCur = LoadingMulte.Instance.m_loading1.m_stepCur;
         int valMax = LoadingMulte.Instance.m_loading1.m_stepMax;
-        UpdateProcess(valCur, valMax);
+        UpdateProcess(valCur, valMax, sdProcess1, txtProcess1);
+        // Player two's bar follows its own progress.
+        UpdateProcess(LoadingMulte.Instance.m_loading2.m_stepCur, LoadingMulte.Instance.m_loading2.m_stepMax, sdProcess2, txtProcess2);
     }
 
-    void UpdateProcess(int _valCur, int _valMax)
+    void UpdateProcess(int _valCur, int _valMax, Slider _sdProcess, Text _txtProcess)
     {
         // Guards the division below until a max is set.
         if (_valMax <= 0)
         {
             txtTip.text = "小贴士:用手机玩游戏更自由哦用手机玩游戏更自由哦用手机玩游戏更自由哦用手机玩游戏更自由哦更自由哦更自由哦更自由哦更自由哦更自由哦";
-            sdProcess1.value = 0;
-            txtProcess1.text = "0%";
+            _sdProcess.value = 0;
+            _txtProcess.text = "0%";
             return;
         }
 
         // Integer percent rounded down, e.g. 50*100/101 = 49.
         int val = _valCur * 100 / _valMax;
-        sdProcess1.value = val;
-        txtProcess1.text = string.Format("{0}/{1}", _valCur, _valMax);
+        _sdProcess.value = val;
+        _txtProcess.text = string.Format("{0}/{1}", _valCur, _valMax);
     }
 
     private int tempStep = 0;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics; 
 using System.Text;
@@ -10,6 +11,8 @@ public class Log : MonoBehaviour
 {
     public static Log Instance = null;
     private int lastPostStep;
+    // Posts waiting for Update to start them on the main thread.
+    private ConcurrentQueue<IEnumerator> m_postQueue = new ConcurrentQueue<IEnumerator>();
 
     void Awake()
     {
@@ -24,6 +27,14 @@ public class Log : MonoBehaviour
     {
         // Step 1 marks that the client has started; later steps have to be larger to be sent.
         Instance.PostClientBehaviour(1, "-");
+    }
+
+    void Update()
+    {
+        while (m_postQueue.TryDequeue(out IEnumerator post))
+        {
+            StartCoroutine(post);
+        }
     }
 
     public static void Info(string _str)
@@ -60,16 +71,13 @@ public class Log : MonoBehaviour
             return;
         }
 
-        if (!gameObject.activeSelf)
-            return;
-
-        StartCoroutine(PostLog(_log, _stackTrace, _type));
+        // Queued for Update, since gameObject and StartCoroutine are for the main thread only; an
+        // inactive Log starts its posts once it is active again.
+        m_postQueue.Enqueue(PostLog(_log, _stackTrace, _type));
     }
 
     IEnumerator PostLog(string _log, string _stackTrace, LogType _type)
     {
-        // Waiting one frame moves the upload onto the main-thread coroutine flow before Unity APIs
-        // are used.
         yield return 0;
 
         string url = Define.WEB_ROOT + "/api/log/logadd";

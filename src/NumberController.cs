@@ -143,11 +143,15 @@ public class NumberController : MonoBehaviour
 
     public void SetController(List<NumberControllerStruct> controllerArr)
     {
-        // Unregister before swapping lists so the old delegates come off the old buttons.
+        // Unregister before swapping lists so the old delegates come off the old buttons. While
+        // disabled, OnEnable registers them later.
         UnRegister();
         ControllerArr = controllerArr;
         InitAction();
-        Register();
+        if (isActiveAndEnabled)
+        {
+            Register();
+        }
     }
 
     private void OnClickAdd(int idx)

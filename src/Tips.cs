@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,17 +11,17 @@ public class Tips
 {
     public static readonly Tips Instance = new Tips();
 
-    private Queue<TipData> m_SafeTipQue;
+    private ConcurrentQueue<TipData> m_SafeTipQue = new ConcurrentQueue<TipData>();
     /// <summary>
-    /// Creation is lazy and not locked, and the Queue itself is not synchronized.
+    /// Made with the instance and synchronized, since any thread may enqueue while the UI drains it.
     /// </summary>
-    public Queue<TipData> SafeTipQue
+    public ConcurrentQueue<TipData> SafeTipQue
     {
         get
         {
             if( m_SafeTipQue == null)
             {
-                m_SafeTipQue = new Queue<TipData>();
+                m_SafeTipQue = new ConcurrentQueue<TipData>();
             }
 
             return m_SafeTipQue;

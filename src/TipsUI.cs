@@ -144,9 +144,9 @@ public class TipsUI : UIBase
         }
 
         m_lastFrame = 0;
-        if (Tips.Instance.SafeTipQue.Count > 0)
+        if (Tips.Instance.SafeTipQue.TryDequeue(out TipData data))
         {
-            SwitchTipDataShow(Tips.Instance.SafeTipQue.Dequeue());
+            SwitchTipDataShow(data);
         }
     }
 

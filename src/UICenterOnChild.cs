@@ -53,9 +53,12 @@ public class UICenterOnChild : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             pageArray[i] = pageCount > 1 ? 1f / (pageCount - 1) * i : 0f;
         }
 
-        // Starts on the last page, the right end of the scroll.
-        targetPagePosition = pageArray[pageCount - 1];
-        currentPage = pageCount - 1;
+        // Starts on the last page, the right end of the scroll, once there are pages.
+        if (pageCount > 0)
+        {
+            targetPagePosition = pageArray[pageCount - 1];
+            currentPage = pageCount - 1;
+        }
     }
 
     // Update is called once per frame
@@ -79,6 +82,11 @@ public class UICenterOnChild : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     public void OnEndDrag(PointerEventData eventData)
     {
         isDrag = false;
+        // With no pages yet there is nothing to snap to.
+        if (pageCount == 0)
+        {
+            return;
+        }
 
         //找到距离当前位置最近的page
         float currPos = scrollRect.horizontalNormalizedPosition;

@@ -142,10 +142,11 @@ public class UIList : MonoBehaviour
 
     public void SelectCurrentItem()
     {
-        if (selectedIndex < beginIndex || selectedIndex > beginIndex + num)
+        // Only a selection among the shown cells, which hold the entries from beginIndex on.
+        if (selectedIndex < beginIndex || selectedIndex >= beginIndex + items.Count)
             return;
 
-        items[selectedIndex].itemScript.BaseItemSelected(selectedIndex);
+        items[selectedIndex - beginIndex].itemScript.BaseItemSelected(selectedIndex);
     }
 
     public void BeginRefreshing()
@@ -238,7 +239,7 @@ public class UIList : MonoBehaviour
         bRefreshing = false;
         if (mData.Count > 0)
         {
-            mData.Remove(mData[mData.Count - 1]);
+            mData.RemoveAt(mData.Count - 1);
         }
         UpdateGrid();
     }
@@ -417,10 +418,10 @@ public class UIList : MonoBehaviour
     //获得Content的大小
     private Vector2 getContentSize()
     {
-        // Example: spacing 10, size.x 100, totalCount 5 and padding.x 0 give a width of 550. The
-        // height also uses size.x.
+        // Example: spacing 10, size.x 100, totalCount 5 and padding.x 0 give a width of 550; the
+        // height is the item's.
         float d1 = spacing * totalCount + (int)size.x * totalCount + padding.x;
-        return new Vector2(d1, size.x);
+        return new Vector2(d1, size.y);
     }
 
     //是否是纵向布局

@@ -219,7 +219,8 @@ public class UIManager : MonoBehaviour
     {
         foreach (var item in UIDic)
         {
-            if (item.Value.gameObject != null)
+            // A panel destroyed elsewhere has no object left to destroy.
+            if (item.Value != null)
             {
                 Destroy(item.Value.gameObject);
             }
@@ -236,14 +237,14 @@ public class UIManager : MonoBehaviour
         foreach (var item in UIDic)
         {
             // Only panels whose direct parent is NodeLoading survive. A panel nested deeper under
-            // NodeLoading is still destroyed.
-            if (item.Value.transform.parent != m_NodeLoading)
+            // NodeLoading is still destroyed, and one destroyed elsewhere leaves the cache.
+            if (item.Value == null || item.Value.transform.parent != m_NodeLoading)
             {
-                if (item.Value.gameObject != null)
+                if (item.Value != null)
                 {
                     Destroy(item.Value.gameObject);
-                    removelist.Add(item.Key);
                 }
+                removelist.Add(item.Key);
             }
         }
 

@@ -31,7 +31,8 @@ public class UITab : MonoBehaviour
     }
     void OnDisable()
     {
-        tglSelf.onValueChanged.RemoveAllListeners();
+        // Only its own listener goes; those added by others (the tab's script) stay.
+        tglSelf.onValueChanged.RemoveListener(OnTglSelfValueChanged);
     }
     public void InitUI(int _idx, UITabPage _tabPage, string _text, bool _isOn)
     {

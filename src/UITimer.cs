@@ -258,13 +258,15 @@ public class UITimer : MonoBehaviour
         // same pass. It fires at once only if its space is 0.
         for (int i = 0; i < DataLst.Count; i++)
         {
-            // A timer fires at most once per frame, even if several intervals have passed.
-            if (DataLst[i].nextTime <= curTimerPassTime)
+            // A timer fires at most once per frame, even if several intervals have passed. It is
+            // held here, since its callback may remove it from the list.
+            Data data = DataLst[i];
+            if (data.nextTime <= curTimerPassTime)
             {
-                DataLst[i].Run();
-                if (DataLst[i].leftCount <= 0)
+                data.Run();
+                if (data.leftCount <= 0)
                 {
-                    NeedRemoveList.Add(DataLst[i]);
+                    NeedRemoveList.Add(data);
                 }
             }
         }

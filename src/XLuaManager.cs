@@ -32,7 +32,9 @@ public class XLuaManager
             return;
         }
         // Builtins and the loader are registered before the first require, so Main.lua and
-        // anything it requires can already resolve them.
+        // anything it requires can already resolve them. An environment left by a failed Init
+        // is disposed first.
+        m_luaEnv?.Dispose();
         m_luaEnv = new LuaEnv();
         m_luaEnv.AddBuildin("rapidjson", XLua.LuaDLL.Lua.LoadRapidJson);
         m_luaEnv.AddBuildin("pb", XLua.LuaDLL.Lua.LoadLuaProfobuf);

@@ -9,14 +9,24 @@ namespace UnityEngine
     {
         internal GameObject m_gameObject;
 
+        // As in Unity, a destroyed component no longer reaches its object.
         public GameObject gameObject
         {
-            get { return m_gameObject; }
+            get { return Alive().m_gameObject; }
         }
 
         public Transform transform
         {
-            get { return m_gameObject?.transform; }
+            get { return Alive().m_gameObject?.transform; }
+        }
+
+        Component Alive()
+        {
+            if (m_destroyed)
+            {
+                throw new InvalidOperationException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+            }
+            return this;
         }
 
         public string tag

@@ -212,11 +212,10 @@ namespace UnityEngine
 
         internal static void StartCoroutine(Coroutine co)
         {
-            // Started from another thread (a threaded log callback): it starts on the main thread's next frame.
+            // As in Unity, a coroutine can only be started from the main thread.
             if (s_mainThread != 0 && s_mainThread != Environment.CurrentManagedThreadId)
             {
-                s_mainThreadQueue.Enqueue(() => StartCoroutine(co));
-                return;
+                throw new InvalidOperationException("StartCoroutine can only be called from the main thread.");
             }
             s_coroutines.Add(co);
             Resume(co);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -92,6 +93,29 @@ namespace GameTests
             ResourcesManager.Instance.ClearAllResources();
             Assert.False(loader.CheckResources("Test/A/a.txt", typeof(TextAsset)));
             Assert.Empty(ResourcesManager.Instance.m_assetsCacheHandle);
+
+            // A folder listed with its parent: the keys already loaded by the first group count in the second.
+            events.Clear();
+            loader.LoadResourcesByArr(new List<string> { "Test", "Test/A" }, null, (done, total) => events.Add(done + "/" + total), () => events.Add("all"));
+            GameBoot.Assert(() => events.Contains("all"), 10, "the nested preload did not finish");
+            Assert.Equal(new[] { "4/5", "5/5", "all" }, events.Skip(3));
+            // An empty list starts and ends at once.
+            events.Clear();
+            loader.LoadResourcesByArr(new List<string>(), total => events.Add("start " + total), null, () => events.Add("all"));
+            Assert.Equal(new[] { "start 0", "all" }, events);
+            // While a request's assets or the Lua text load, another request is refused and the first still ends.
+            events.Clear();
+            ResourcesManager.Instance.ClearAllResources();
+            loader.LoadResourcesByArr(new List<string> { "Test/A" }, null, null, () => events.Add("first"));
+            GameBoot.Frames(1);
+            loader.LoadResourcesByArr(new List<string> { "Test/B" }, null, null, () => events.Add("second"));
+            ResourcesManager.Instance.ClearAllLuaText();
+            GameBoot.Assert(() => events.Contains("first"), 10, "the first request did not end");
+            loader.LoadLuaTextAsset(null, () => events.Add("lua"));
+            loader.LoadResourcesByArr(new List<string> { "Test/B" }, null, null, () => events.Add("third"));
+            GameBoot.Frames(5);
+            Assert.Equal(new[] { "first", "lua" }, events);
+            Assert.True(ResourcesManager.Instance.m_luaTextAssetCache.ContainsKey("Lua/Main.lua.txt"));
         }
 
         [Fact]

@@ -55,6 +55,9 @@ namespace GameTests
             GameBoot.Assert(() => Mathf.Abs(hero.transform.localEulerAngles.y - 180f) < 0.01f, 30, "the hero turns in place");
             GameBoot.Lua("heroCtrl:PlayMoveX(1, -1)");
             GameBoot.Assert(() => hero.transform.localPosition.x == 1f, 60, "turned round, it walks back to x 1");
+            clips.Clear();
+            GameBoot.Lua("heroCtrl:PlayMoveY(3, 1)");
+            GameBoot.Assert(() => hero.transform.localPosition.y == 3f && PlayedAfter(clips, "walk", "idle"), 90, "the hero walks up to y 3 and idles");
 
             var shadow = hero.transform.Find("tf/tfBottom/shadow").GetComponent<MeshRenderer>();
             GameBoot.Lua("heroCtrl:ShowSelected(true)");
@@ -110,6 +113,10 @@ namespace GameTests
             System.IO.Directory.Delete(Resources.Root, true);
             Resources.Root = null;
             Assert.Contains(hints, h => h.StartsWith("请检查特效or配置. gfx.name:gfx_empty, cid:2003"));
+            // A second layer whose clip the skeleton lacks: the one-shot still plays and hides.
+            var layered = (EGfxCtrl)GameBoot.Lua("return loader:LoadSpineGfx(battle, {id = 2004, name = 'gfx1', isLoop = 0, enter = 'enter', animation = 'loop', leave = 'leave', layer2 = 'none', audio = ''})");
+            Assert.NotNull(layered.transform.Find("view2"));
+            GameBoot.Assert(() => !layered.gameObject.activeSelf, 60, "an effect with an unknown second-layer clip hides when it is done");
             Inform<TipData>.Cancel(eInfomId.TipHint, onHint);
 
             GameBoot.Lua(@"
@@ -160,6 +167,13 @@ namespace GameTests
             GameBoot.Frames(1);
             Assert.Equal("tile1,tile2", GameBoot.Lua("return table.concat(hovers, ',')"));
             Assert.Equal("tile2@3.00,-0.50", GameBoot.Lua("return table.concat(taps, ' ')"));
+            // A tap pressed and released within one frame.
+            Input.SetMouse(at(0));
+            Input.SetMouseButton(0, true);
+            Input.SetMouseButton(0, false);
+            GameBoot.Frames(1);
+            Assert.Equal("tile2@3.00,-0.50 tile1@0.00,-0.50", GameBoot.Lua("return table.concat(taps, ' ')"));
+            Assert.False(mouse.m_isOnTouch);
 
             GameBoot.Lua(@"
                 local ui = CS.UnityEngine.GameObject('skillButton')
@@ -171,7 +185,7 @@ namespace GameTests
             GameBoot.Frames(1);
             Input.SetMouseButton(0, false);
             GameBoot.Frames(1);
-            Assert.Equal(1, System.Convert.ToInt32(GameBoot.Lua("return #taps")));
+            Assert.Equal(2, System.Convert.ToInt32(GameBoot.Lua("return #taps")));
 
             GameBoot.Lua("mouse:PlayCameraEnter()");
             Assert.True(mouse.m_Animator.GetCurrentAnimatorStateInfo(0).IsName("battle_camera_enter"));

@@ -14,7 +14,7 @@ namespace GameTests
 {
     public class HttpTests
     {
-        /// <summary>A loopback web server: /500 answers 500, anything else its body from Bodies (or "ok").</summary>
+        /// <summary>A loopback web server: /500 answers 500, /echo the request's body, anything else its body from Bodies (or "ok").</summary>
         sealed class Web : IDisposable
         {
             readonly HttpListener listener = new HttpListener();
@@ -39,7 +39,7 @@ namespace GameTests
                     string path = c.Request.Url.AbsolutePath;
                     lock (Hits) Hits.Add((path, body));
                     c.Response.StatusCode = path == "/500" ? 500 : 200;
-                    byte[] answer = Encoding.UTF8.GetBytes(Bodies.TryGetValue(path, out string b) ? b : "ok");
+                    byte[] answer = Encoding.UTF8.GetBytes(Bodies.TryGetValue(path, out string b) ? b : path == "/echo" ? body : "ok");
                     c.Response.OutputStream.Write(answer, 0, answer.Length);
                     c.Response.Close();
                 }
@@ -122,6 +122,14 @@ namespace GameTests
             Lua("hget()");
             GameBoot.WaitFor(() => Num("hr.n") == 3, "the Get after cacheTime was answered");
             Assert.Equal(2, web.Count("/data"));
+
+            // Cached Posts of other forms to one URL each get their own answer.
+            string echo = web.Root + "/echo?run=" + Guid.NewGuid().ToString("N");
+            Lua($"CS.HttpText.Post('{echo}', {{a = '1'}}, function(s) hr.p1 = s end, nil, true)");
+            GameBoot.WaitFor(() => Lua("return hr.p1") != null, "the first Post was answered");
+            Lua($"CS.HttpText.Post('{echo}', {{a = '2'}}, function(s) hr.p2 = s end, nil, true)");
+            GameBoot.WaitFor(() => Lua("return hr.p2") != null, "the second Post was answered");
+            Assert.Equal("a=1|a=2", Lua("return hr.p1 .. '|' .. hr.p2"));
         }
 
         [Fact]
@@ -189,6 +197,9 @@ namespace GameTests
                 Assert.Equal("13232323232|ddddddd|||||0|0", string.Join("|", new[] { "_time", "_sign", "pid", "group_id", "server_id", "channel_id", "type", "step" }.Select(k => form[k])));
                 Assert.Contains(nameof(LogPostsErrorsOnlyWhileTheGameSocketIsConnectedAndSignedStepsOnlyWhenTheyRise), form["content"]);
                 Assert.DoesNotContain(web.Forms("/api/log/logadd"), f => f["title"] == "[Error] offline");
+                // An error logged on a worker thread is posted too.
+                System.Threading.Tasks.Task.Run(() => Log.Error("worker")).Wait();
+                GameBoot.WaitFor(() => web.Forms("/api/log/logadd").Any(f => f["title"] == "[Error] worker"), "the worker's error was posted");
                 Assert.Equal(3, web.Count("/api/action/index"));
             }
             finally

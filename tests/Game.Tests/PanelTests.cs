@@ -153,6 +153,10 @@ namespace GameTests
                 second = Shown("NodeHint") == 2 ? i : 0;
             }
             Assert.True(first > 0 && second - first == 9, "first " + first + ", second " + second);
+            // Hints queued from several threads at once are all kept.
+            System.Threading.Tasks.Parallel.For(0, 4, t => { for (int i = 0; i < 5000; i++) Tips.Instance.SafeShowHint("w", eHintType.Info); });
+            Assert.Equal(20000, Tips.Instance.SafeTipQue.Count);
+            Tips.Instance.SafeTipQue.Clear();
 
             Assert.Equal(false, GameBoot.Lua("local coin = CS.Coin() coin.amount = 5 return coin:Pay(6)"));
             Transform dialogs = Node("NodeTip/NodeDialog");
@@ -216,6 +220,7 @@ namespace GameTests
                 GameBoot.Lua("CS.XLuaManager.Instance:OnLoadingPlayersFinished(201, 1, 7)");
                 Assert.Contains(GameBoot.Logs, l => l.Contains("XX玩家加载等待消息完成."));
                 GameBoot.Assert(() => Text(panel, "Player1/sdProcess/Text") == "100/101", 150, "the load waits at 100/101");
+                Assert.Equal("100/101", Text(panel, "Player2/sdProcess/Text"));
                 GameBoot.Lua("CS.XLuaManager.Instance:OnLoadingGetData(101)");
                 Assert.Empty(finished);
                 GameBoot.Lua("CS.XLuaManager.Instance:OnLoadingGetData(201)");

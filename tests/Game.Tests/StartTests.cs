@@ -153,16 +153,21 @@ namespace GameTests
             ui.ShowBg("Login");
             Assert.True(bg.gameObject.activeSelf);
             Assert.Equal("Login", bg.texture.name);
+            UnityEngine.Object.Destroy(plain.gameObject);
+            GameBoot.Frames(1);
             ui.Clean();
             GameBoot.Frames(1);
             Assert.True(normal == null && list == null && plain == null);
             Assert.Empty(ui.UIDic);
             Assert.False(bg.gameObject.activeSelf);
 
-            // A scene change keeps only the panels directly under NodeLoading.
+            // A scene change keeps only the panels directly under NodeLoading, and drops one destroyed elsewhere.
             UIBase loading = ui.ShowInChild<UIBaseList>(ui.m_NodeLoading);
+            plain = ui.Show<UIBase>();
             normal = ui.Show<UIBaseNormal>();
             ui.ShowBg("Login");
+            UnityEngine.Object.Destroy(plain.gameObject);
+            GameBoot.Frames(1);
             Inform.Dispatch(eInfomId.SenceChange);
             GameBoot.Frames(1);
             Assert.True(normal == null);
@@ -185,8 +190,13 @@ namespace GameTests
             GameBoot.Frames(30);
             Assert.Equal((1, 10, 3), (once, loop, counted));
             UITimer.Instance.Remove(looping);
+            // A loop timer that cancels itself from its own callback fires once.
+            int self = 0;
+            UITimer.Data selfCancelling = null;
+            selfCancelling = UITimer.Instance.Create(100, () => { self++; UITimer.Instance.Remove(selfCancelling); }, UITimer.eTriggerStyle.Loop);
             GameBoot.Frames(44);
-            Assert.Equal((1, 10, 3), (once, loop, counted));
+            Assert.Equal((1, 10, 3, 1), (once, loop, counted, self));
+            Assert.DoesNotContain(GameBoot.Logs, l => l.StartsWith("Exception"));
             Assert.True(go.activeSelf);
             GameBoot.Frames(3);
             Assert.False(go.activeSelf);

@@ -49,6 +49,9 @@ namespace GameTests
                     + "{\"type\": \"Image\"}, {\"type\": \"ScrollRect\", \"fields\": {\"content\": \"Grid\", \"viewport\": \"\", \"m_Vertical\": false}}, "
                     + "{\"type\": \"UICenterOnChild\", \"fields\": {\"uUIGrid\": \"Grid\"}}], \"children\": [{\"name\": \"Grid\", \"components\": [" + Left(1200, 0)
                     + "], \"children\": [" + string.Join(", ", Enumerable.Range(0, 4).Select(i => "{\"name\": \"P" + i + "\", \"components\": [" + Left(300, 300 * i) + "]}")) + "]}]}" },
+                { "Prefab/W/EmptyPager.prefab", "{\"position\": [150, 700, 0], \"components\": [{\"type\": \"RectTransform\", \"fields\": {\"sizeDelta\": [300, 100]}}, {\"type\": \"Image\"}, "
+                    + "{\"type\": \"ScrollRect\", \"fields\": {\"content\": \"Grid\", \"viewport\": \"\"}}, {\"type\": \"UICenterOnChild\", \"fields\": {\"uUIGrid\": \"Grid\"}}], "
+                    + "\"children\": [{\"name\": \"Grid\", \"components\": [" + Left(300, 0) + "]}]}" },
                 { "Prefab/W/Num.prefab", "{\"components\": [{\"type\": \"NumberController\", \"fields\": {\"Min\": 0, \"Max\": 10, \"TextValue\": \"Text\", \"SliderValue\": \"Slider\", "
                     + "\"ControllerArr\": [{\"ButtonSub\": \"Sub\", \"ButtonAdd\": \"Add\", \"Step\": 1}]}}], \"children\": [{\"name\": \"Text\", \"components\": [{\"type\": \"Text\"}]}, "
                     + "{\"name\": \"Slider\", \"components\": [{\"type\": \"Slider\"}]}, " + Btn("Sub", 300) + ", " + Btn("Add", 500) + "]}" },
@@ -128,6 +131,14 @@ namespace GameTests
             Assert.Equal("001", string.Concat(tabs.mTabMap.Values.Select(t => t.tglSelf.isOn ? "1" : "0")));
             Lua("(...):SelectTab(1)", tabs);
             Assert.Equal("010", Shown(tabs.tfPages));
+            // A listener that another part put on a tab stays through a hide and a show of the tabs.
+            int heard = 0;
+            tabs.mTabMap[0].tglSelf.onValueChanged.AddListener(on => heard++);
+            tabs.gameObject.SetActive(false);
+            tabs.gameObject.SetActive(true);
+            Lua("(...):SelectTab(0)", tabs);
+            Assert.Equal("100", Shown(tabs.tfPages));
+            Assert.Equal(1, heard);
             // A reopened panel builds its tabs again: the page of the tab selected anew shows.
             Lua("(...):InitUI({tabPrefab = 'W/Tab', tabScript = 'W/Ctrl', list = {{text = 'A', prefab = 'W/Page', script = 'W/Ctrl'}, {text = 'B', prefab = 'W/Page', script = 'W/Ctrl'}}}, 2)", tabs);
             GameBoot.Frames(1);
@@ -184,6 +195,11 @@ namespace GameTests
             Assert.Equal(new Vector2(-250, 0), p1.GetPositionInPivot(new Vector2(50, 50), Vector2.one));
             p1.SetWidth(120);
             Assert.Equal(120f, p1.rect.width);
+
+            // A pager whose pages are still to come opens and takes a drag.
+            Make("EmptyPager");
+            Drag(150, 250, 700);
+            Assert.DoesNotContain(GameBoot.Logs, l => l.StartsWith("Exception"));
         }
 
         static void Mouse(float x, float y, bool? press = null, int frames = 1)
@@ -300,6 +316,12 @@ namespace GameTests
             // The slider sets the value too, rounded to a whole number.
             num.SliderValue.value = 0.26f;
             Assert.Equal(3f, num.Value);
+            // Controllers set while it is disabled step once a click after it is enabled.
+            num.enabled = false;
+            num.SetController(num.ControllerArr);
+            num.enabled = true;
+            Click(500, 300);
+            Assert.Equal(4f, num.Value);
         }
 
         [Fact]
@@ -455,6 +477,7 @@ namespace GameTests
             Assert.True(Cell(8).Find("View/itemSelectedParent").GetChild(0).gameObject.activeInHierarchy);
             Assert.True(Cell(8).GetComponentsInChildren<UIListViewScript>()[0].onItemSelected);
             Lua("(...):SelectAtIndex(9)", list);
+            Lua("(...):SelectCurrentItem()", list);
             Assert.True(Cell(9).Find("View/itemSelectedParent").GetChild(0).gameObject.activeInHierarchy);
 
             // RemoveOne drops the last entry; SetData again lays the new entries out from the start with the same cells.

@@ -36,6 +36,7 @@ namespace UnityEngine.UI
         }
         protected override void OnDisable()
         {
+            base.OnDisable();
             ResetUI();
         }
 

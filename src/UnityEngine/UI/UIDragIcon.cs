@@ -37,6 +37,7 @@ namespace UnityEngine.UI
         }
         protected override void OnDisable()
         {
+            base.OnDisable();
             ResetUI();
         }
 

@@ -17,8 +17,11 @@ namespace UnityEngine.UI
 
         public void Refresh()
         {
+            // Outside a rebuild there is no mesh to fill: the graphic is marked, and its next
+            // rebuild fills the mesh through OnPopulateMesh.
             if (m_VertexHelper == null)
             {
+                SetVerticesDirty();
                 return;
             }
 
@@ -62,8 +65,6 @@ namespace UnityEngine.UI
         {
             base.OnPopulateMesh(vh);
 
-            m_VertexHelper = vh;
-
             if (m_VertexList == null)
             {
                 return;
@@ -74,7 +75,10 @@ namespace UnityEngine.UI
                 return;
             }
 
+            // The helper belongs to this rebuild only.
+            m_VertexHelper = vh;
             Refresh();
+            m_VertexHelper = null;
         }
 
     }

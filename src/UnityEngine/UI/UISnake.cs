@@ -49,7 +49,7 @@ namespace UnityEngine.UI
 
                 _newHead.z = 0;
 
-                float x = _newHead.x / 2;
+                float x = (_newHead.x + _tail.x) / 2;
 
                 Vector3 _lastV3;
 

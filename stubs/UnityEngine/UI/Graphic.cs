@@ -55,6 +55,12 @@ namespace UnityEngine.UI
             vh.AddTriangle(2, 3, 0);
         }
 
+        // The canvas rebuilds a marked graphic before it draws; with no canvas here, it is rebuilt at once.
+        public void SetVerticesDirty()
+        {
+            Rebuild();
+        }
+
         // Stand-in only (Unity's canvas does this before drawing): builds this graphic's mesh now, OnPopulateMesh
         // followed by ModifyMesh of each enabled BaseMeshEffect on the object in component order, and returns it.
         // The same VertexHelper is reused by every rebuild of this graphic.
