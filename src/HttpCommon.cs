@@ -14,6 +14,15 @@ public static class HttpCommon
     /// <summary>PlayerPrefs key prefix of each cache file's write time.</summary>
     public const string CACHETIMEKEY = "HttpCacheTime_";
 
+    /// <summary>
+    /// A request's cache file name: the MD5 of its URL, for a POST of its form too, so another
+    /// form's answer is never reused for it.
+    /// </summary>
+    public static string CacheKey(string url, WWWForm form)
+    {
+        return Http.MD5(form == null ? url : "POST " + url + "?" + System.Text.Encoding.UTF8.GetString(form.data));
+    }
+
     /// <summary>Folder of the cached answers, created when missing.</summary>
     public static string CacheDirectory
     {

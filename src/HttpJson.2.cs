@@ -107,8 +107,7 @@ public partial class HttpJson
         if (HttpCommon.Cache)
         {
             //先从缓存中获取协议内容
-            // A POST is keyed by its form too, so another form's answer is never reused for it.
-            logicUrl = Http.MD5(form == null ? url : "POST " + url + "?" + System.Text.Encoding.UTF8.GetString(form.data));
+            logicUrl = HttpCommon.CacheKey(url, form);
             string cachePath = Path.Combine(HttpCommon.CacheDirectory, logicUrl);
             if (File.Exists(cachePath))
             {
