@@ -1,12 +1,12 @@
-// Stand-in for the UGUI HUD Text asset (bl_UHTUtils, BlHUDText, bl_Guidance): plain, not the asset.
+// Stand-in for the UGUI HUD Text asset (bl_UHTUtils, bl_HUDText, bl_Guidance): plain, not the asset.
 using UnityEngine;
 
 public static class bl_UHTUtils
 {
-    public static BlHUDText GetHUDText { get; set; }
+    public static bl_HUDText GetHUDText { get; set; }
 }
 
-public class BlHUDText : MonoBehaviour
+public class bl_HUDText : MonoBehaviour
 {
 }
 

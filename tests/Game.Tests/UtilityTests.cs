@@ -184,7 +184,7 @@ namespace GameTests
         {
             GameBoot.Start();
             Assert.Equal("true true true true true", Lua(@"
-            local before, hud = CS.bl_UHTUtils.GetHUDText == nil, CS.UnityEngine.GameObject('HUD'):AddComponent(typeof(CS.BlHUDText))
+            local before, hud = CS.bl_UHTUtils.GetHUDText == nil, CS.UnityEngine.GameObject('HUD'):AddComponent(typeof(CS.bl_HUDText))
             CS.bl_UHTUtils.GetHUDText = hud
             return J(before, CS.bl_UHTUtils.GetHUDText == hud, CS.bl_Guidance.__CastFrom(2) == CS.bl_Guidance.Left,
                 CS.bl_Guidance.__CastFrom('Up') == CS.bl_Guidance.Up, CS.LuaIdeDebugInsTypeEnum.__CastFrom(1) == CS.LuaIdeDebugInsTypeEnum.List)"));

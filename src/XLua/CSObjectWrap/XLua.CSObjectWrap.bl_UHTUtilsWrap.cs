@@ -39,7 +39,7 @@ namespace XLua.CSObjectWrap {
 		static int _s_set_GetHUDText(System.IntPtr L) {
 			try {
                 
-				    bl_UHTUtils.GetHUDText = (BlHUDText)ObjectTranslatorPool.Instance.Find(L).GetObject(L, 1, typeof(BlHUDText));
+				    bl_UHTUtils.GetHUDText = (bl_HUDText)ObjectTranslatorPool.Instance.Find(L).GetObject(L, 1, typeof(bl_HUDText));
             
 			} catch(System.Exception gen_e) {
 				return LuaDLL.Lua.luaL_error(L, "c# exception:" + gen_e);
