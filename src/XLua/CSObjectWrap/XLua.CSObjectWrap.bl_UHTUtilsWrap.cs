@@ -25,7 +25,7 @@ namespace XLua.CSObjectWrap {
 		static int _g_get_GetHUDText(System.IntPtr L) {
 			try {
 			
-				ObjectTranslatorPool.Instance.Find(L).Push(L, ((object)bl_UHTUtils.GetHUDText ));
+				ObjectTranslatorPool.Instance.Find(L).Push(L, bl_UHTUtils.GetHUDText);
 				
 			} catch (System.Exception gen_e) {
 				// A C# exception must not escape into native Lua, so it is turned into a Lua error
