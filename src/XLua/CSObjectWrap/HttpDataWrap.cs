@@ -19,8 +19,8 @@ namespace XLua.CSObjectWrap
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(type, L, __CreateInstance, 3, 0, 0);
-            Utils.RegisterFunc(L, -4, "Get", _m_Get_xlua_st_);
-            Utils.RegisterFunc(L, -4, "Post", _m_Post_xlua_st_);
+            Utils.RegisterFunc(L, Utils.CLS_IDX, "Get", _m_Get_xlua_st_);
+            Utils.RegisterFunc(L, Utils.CLS_IDX, "Post", _m_Post_xlua_st_);
             Utils.EndClassRegister(type, L, translator);
         }
 

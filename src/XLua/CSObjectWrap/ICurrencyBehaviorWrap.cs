@@ -14,8 +14,8 @@ namespace XLua.CSObjectWrap
             // Pay and PayCheck are registered as instance methods, called on an object Lua already
             // holds.
             Utils.BeginObjectRegister(type, L, translator, 0, 2, 0, 0, -1);
-            Utils.RegisterFunc(L, -3, "Pay", _m_Pay);
-            Utils.RegisterFunc(L, -3, "PayCheck", _m_PayCheck);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Pay", _m_Pay);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "PayCheck", _m_PayCheck);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);

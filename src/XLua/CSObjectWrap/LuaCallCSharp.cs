@@ -25,16 +25,16 @@ namespace XLua.CSObjectWrap
             Utils.BeginClassRegister(type, L, null, 7, 0, 0);
             // Every name registered with -4 goes into the same class-table slot on the stack, so
             // nothing may be pushed or popped between these calls and EndClassRegister.
-            Utils.RegisterObject(L, translator, -4, "None", eServerState.None);
-            Utils.RegisterObject(L, translator, -4, "Fine", eServerState.Fine);
-            Utils.RegisterObject(L, translator, -4, "LineUp", eServerState.LineUp);
-            Utils.RegisterObject(L, translator, -4, "Refuse", eServerState.Refuse);
-            Utils.RegisterObject(L, translator, -4, "Maintenance", eServerState.Maintenance);
-            Utils.RegisterObject(L, translator, -4, "update", eServerState.update);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", eServerState.None);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Fine", eServerState.Fine);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "LineUp", eServerState.LineUp);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Refuse", eServerState.Refuse);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Maintenance", eServerState.Maintenance);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "update", eServerState.update);
 			
 			// __CastFrom is stored next to the enum names, so scripts turn a number or a name into
 			// a value through the type table itself.
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             // Closing pops the tables opened by BeginClassRegister; any early return before this
             // point would leave the stack unbalanced.
             Utils.EndClassRegister(type, L, translator);
@@ -120,10 +120,10 @@ namespace XLua.CSObjectWrap
 			    null, null);
             
             Utils.BeginClassRegister(type, L, null, 3, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "Coin", eCurrencyType.Coin);
-            Utils.RegisterObject(L, translator, -4, "Diamond", eCurrencyType.Diamond);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Coin", eCurrencyType.Coin);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Diamond", eCurrencyType.Diamond);
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -182,19 +182,19 @@ namespace XLua.CSObjectWrap
 			    null, null);
             
             Utils.BeginClassRegister(type, L, null, 12, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "enter", eMonsterState.enter);
-            Utils.RegisterObject(L, translator, -4, "idle", eMonsterState.idle);
-            Utils.RegisterObject(L, translator, -4, "walk", eMonsterState.walk);
-            Utils.RegisterObject(L, translator, -4, "attack1", eMonsterState.attack1);
-            Utils.RegisterObject(L, translator, -4, "attack2", eMonsterState.attack2);
-            Utils.RegisterObject(L, translator, -4, "cast1", eMonsterState.cast1);
-            Utils.RegisterObject(L, translator, -4, "cast2", eMonsterState.cast2);
-            Utils.RegisterObject(L, translator, -4, "cast3", eMonsterState.cast3);
-            Utils.RegisterObject(L, translator, -4, "hurt", eMonsterState.hurt);
-            Utils.RegisterObject(L, translator, -4, "death", eMonsterState.death);
-            Utils.RegisterObject(L, translator, -4, "leave", eMonsterState.leave);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "enter", eMonsterState.enter);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "idle", eMonsterState.idle);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "walk", eMonsterState.walk);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "attack1", eMonsterState.attack1);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "attack2", eMonsterState.attack2);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "cast1", eMonsterState.cast1);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "cast2", eMonsterState.cast2);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "cast3", eMonsterState.cast3);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "hurt", eMonsterState.hurt);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "death", eMonsterState.death);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "leave", eMonsterState.leave);
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -289,19 +289,19 @@ namespace XLua.CSObjectWrap
 			    null, null);
             
             Utils.BeginClassRegister(type, L, null, 12, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "enter", eHeroState.enter);
-            Utils.RegisterObject(L, translator, -4, "idle", eHeroState.idle);
-            Utils.RegisterObject(L, translator, -4, "walk", eHeroState.walk);
-            Utils.RegisterObject(L, translator, -4, "attack1", eHeroState.attack1);
-            Utils.RegisterObject(L, translator, -4, "attack2", eHeroState.attack2);
-            Utils.RegisterObject(L, translator, -4, "cast1", eHeroState.cast1);
-            Utils.RegisterObject(L, translator, -4, "cast2", eHeroState.cast2);
-            Utils.RegisterObject(L, translator, -4, "cast3", eHeroState.cast3);
-            Utils.RegisterObject(L, translator, -4, "hurt", eHeroState.hurt);
-            Utils.RegisterObject(L, translator, -4, "death", eHeroState.death);
-            Utils.RegisterObject(L, translator, -4, "leave", eHeroState.leave);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "enter", eHeroState.enter);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "idle", eHeroState.idle);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "walk", eHeroState.walk);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "attack1", eHeroState.attack1);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "attack2", eHeroState.attack2);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "cast1", eHeroState.cast1);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "cast2", eHeroState.cast2);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "cast3", eHeroState.cast3);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "hurt", eHeroState.hurt);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "death", eHeroState.death);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "leave", eHeroState.leave);
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -395,12 +395,12 @@ namespace XLua.CSObjectWrap
 			    null, null);
             
             Utils.BeginClassRegister(type, L, null, 5, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "None", eReportType.None);
-            Utils.RegisterObject(L, translator, -4, "BeforeLogin", eReportType.BeforeLogin);
-            Utils.RegisterObject(L, translator, -4, "AfterLogin", eReportType.AfterLogin);
-            Utils.RegisterObject(L, translator, -4, "ErrorLog", eReportType.ErrorLog);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", eReportType.None);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "BeforeLogin", eReportType.BeforeLogin);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "AfterLogin", eReportType.AfterLogin);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "ErrorLog", eReportType.ErrorLog);
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -469,7 +469,7 @@ namespace XLua.CSObjectWrap
 			// Reads every member of eReportMsgID and adds it to the class table opened just above.
 			Utils.RegisterEnumType(L, typeof(eReportMsgID));
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -526,7 +526,7 @@ namespace XLua.CSObjectWrap
 			// Adds every member of eInfomId to the class table opened just above.
 			Utils.RegisterEnumType(L, typeof(eInfomId));
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -577,14 +577,14 @@ namespace XLua.CSObjectWrap
 			    null, null);
             
             Utils.BeginClassRegister(type, L, null, 7, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "UNKNOWNSERVER", ServerType.UNKNOWNSERVER);
-            Utils.RegisterObject(L, translator, -4, "GAMESERVER", ServerType.GAMESERVER);
-            Utils.RegisterObject(L, translator, -4, "WORLDSERVER", ServerType.WORLDSERVER);
-            Utils.RegisterObject(L, translator, -4, "LOGINSERVER", ServerType.LOGINSERVER);
-            Utils.RegisterObject(L, translator, -4, "WEBSERVER", ServerType.WEBSERVER);
-            Utils.RegisterObject(L, translator, -4, "MAX_SERVERTYPE", ServerType.MAX_SERVERTYPE);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "UNKNOWNSERVER", ServerType.UNKNOWNSERVER);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "GAMESERVER", ServerType.GAMESERVER);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "WORLDSERVER", ServerType.WORLDSERVER);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "LOGINSERVER", ServerType.LOGINSERVER);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "WEBSERVER", ServerType.WEBSERVER);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "MAX_SERVERTYPE", ServerType.MAX_SERVERTYPE);
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -658,11 +658,11 @@ namespace XLua.CSObjectWrap
 			    null, null);
             
             Utils.BeginClassRegister(type, L, null, 4, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "COMCMD_CHECK_ASK", eCmd.COMCMD_CHECK_ASK);
-            Utils.RegisterObject(L, translator, -4, "COMCMD_CHECK_ANSWER", eCmd.COMCMD_CHECK_ANSWER);
-            Utils.RegisterObject(L, translator, -4, "GAME_CMD", eCmd.GAME_CMD);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "COMCMD_CHECK_ASK", eCmd.COMCMD_CHECK_ASK);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "COMCMD_CHECK_ANSWER", eCmd.COMCMD_CHECK_ANSWER);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "GAME_CMD", eCmd.GAME_CMD);
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -723,13 +723,13 @@ namespace XLua.CSObjectWrap
 			    null, null);
             
             Utils.BeginClassRegister(type, L, null, 6, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "None", eTipType.None);
-            Utils.RegisterObject(L, translator, -4, "Dialog", eTipType.Dialog);
-            Utils.RegisterObject(L, translator, -4, "Hint", eTipType.Hint);
-            Utils.RegisterObject(L, translator, -4, "Choice", eTipType.Choice);
-            Utils.RegisterObject(L, translator, -4, "Wait", eTipType.Wait);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "None", eTipType.None);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Dialog", eTipType.Dialog);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Hint", eTipType.Hint);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Choice", eTipType.Choice);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Wait", eTipType.Wait);
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         
@@ -798,11 +798,11 @@ namespace XLua.CSObjectWrap
 			    null, null);
             
             Utils.BeginClassRegister(type, L, null, 4, 0, 0);
-            Utils.RegisterObject(L, translator, -4, "Info", eHintType.Info);
-            Utils.RegisterObject(L, translator, -4, "Warn", eHintType.Warn);
-            Utils.RegisterObject(L, translator, -4, "Error", eHintType.Error);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Info", eHintType.Info);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Warn", eHintType.Warn);
+            Utils.RegisterObject(L, translator, Utils.CLS_IDX, "Error", eHintType.Error);
 			
-			Utils.RegisterFunc(L, -4, "__CastFrom", __CastFrom);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "__CastFrom", __CastFrom);
             Utils.EndClassRegister(type, L, translator);
         }
         

@@ -19,19 +19,19 @@ namespace XLua.CSObjectWrap {
             Utils.BeginObjectRegister(type, L, translator, 0, 4, 0, 0, -1);
             // Index -3 is the method table pushed by BeginObjectRegister. Index -2 and -1 are the
             // getter and setter tables.
-            Utils.RegisterFunc(L, -3, "getParent", _m_getParent);
-            Utils.RegisterFunc(L, -3, "getChildren", _m_getChildren);
-            Utils.RegisterFunc(L, -3, "getAttr", _m_getAttr);
-            Utils.RegisterFunc(L, -3, "enumerateAttrs", _m_enumerateAttrs);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "getParent", _m_getParent);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "getChildren", _m_getChildren);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "getAttr", _m_getAttr);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "enumerateAttrs", _m_enumerateAttrs);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             // The class table gets SetText. TypeNames and DefaultTypeName each get a static getter
             // at -2 and a static setter at -1.
             Utils.BeginClassRegister(type, L, __CreateInstance, 2, 2, 2);
-            Utils.RegisterFunc(L, -4, "SetText", _m_SetText_xlua_st_);
-            Utils.RegisterFunc(L, -2, "TypeNames", _g_get_TypeNames);
-            Utils.RegisterFunc(L, -2, "DefaultTypeName", _g_get_DefaultTypeName);
-            Utils.RegisterFunc(L, -1, "TypeNames", _s_set_TypeNames);
-            Utils.RegisterFunc(L, -1, "DefaultTypeName", _s_set_DefaultTypeName);
+            Utils.RegisterFunc(L, Utils.CLS_IDX, "SetText", _m_SetText_xlua_st_);
+            Utils.RegisterFunc(L, Utils.CLS_GETTER_IDX, "TypeNames", _g_get_TypeNames);
+            Utils.RegisterFunc(L, Utils.CLS_GETTER_IDX, "DefaultTypeName", _g_get_DefaultTypeName);
+            Utils.RegisterFunc(L, Utils.CLS_SETTER_IDX, "TypeNames", _s_set_TypeNames);
+            Utils.RegisterFunc(L, Utils.CLS_SETTER_IDX, "DefaultTypeName", _s_set_DefaultTypeName);
             Utils.EndClassRegister(type, L, translator);
         }
         

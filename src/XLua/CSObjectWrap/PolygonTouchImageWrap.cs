@@ -14,8 +14,8 @@ namespace XLua.CSObjectWrap {
             XLua.ObjectTranslator translator = XLua.ObjectTranslatorPool.Instance.Find(L);
             System.Type type = typeof(PolygonTouchImage);
             Utils.BeginObjectRegister(type, L, translator, 0, 0, 1, 1, -1);
-            Utils.RegisterFunc(L, -2, "image", _g_get_image);
-            Utils.RegisterFunc(L, -1, "image", _s_set_image);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "image", _g_get_image);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "image", _s_set_image);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
             Utils.EndClassRegister(type, L, translator);

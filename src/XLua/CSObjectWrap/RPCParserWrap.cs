@@ -14,11 +14,11 @@ namespace XLua.CSObjectWrap {
             XLua.ObjectTranslator translator = XLua.ObjectTranslatorPool.Instance.Find(L);
             System.Type type = typeof(RPCParser);
             Utils.BeginObjectRegister(type, L, translator, 0, 5, 0, 0, -1);
-            Utils.RegisterFunc(L, -3, "HandleMessage", _m_HandleMessage);
-            Utils.RegisterFunc(L, -3, "formatRequest", _m_formatRequest);
-            Utils.RegisterFunc(L, -3, "formatResponse", _m_formatResponse);
-            Utils.RegisterFunc(L, -3, "formatResponseError", _m_formatResponseError);
-            Utils.RegisterFunc(L, -3, "addRpcMethod", _m_addRpcMethod);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "HandleMessage", _m_HandleMessage);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "formatRequest", _m_formatRequest);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "formatResponse", _m_formatResponse);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "formatResponseError", _m_formatResponseError);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "addRpcMethod", _m_addRpcMethod);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);

@@ -27,33 +27,33 @@ namespace XLua.CSObjectWrap
 		    Utils.BeginClassRegister(type, L, __CreateInstance, 25, 0, 0);
 			// Index -4 is the class table that BeginClassRegister leaves on the stack. Every
 			// registration must run before EndClassRegister pops it.
-			Utils.RegisterFunc(L, -4, "ON_MATERIAL_PROPERTY_CHANGED", _m_ON_MATERIAL_PROPERTY_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_FONT_PROPERTY_CHANGED", _m_ON_FONT_PROPERTY_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_SPRITE_ASSET_PROPERTY_CHANGED", _m_ON_SPRITE_ASSET_PROPERTY_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_TEXTMESHPRO_PROPERTY_CHANGED", _m_ON_TEXTMESHPRO_PROPERTY_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_DRAG_AND_DROP_MATERIAL_CHANGED", _m_ON_DRAG_AND_DROP_MATERIAL_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_TEXT_STYLE_PROPERTY_CHANGED", _m_ON_TEXT_STYLE_PROPERTY_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_COLOR_GRADIENT_PROPERTY_CHANGED", _m_ON_COLOR_GRADIENT_PROPERTY_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_TEXT_CHANGED", _m_ON_TEXT_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_TMP_SETTINGS_CHANGED", _m_ON_TMP_SETTINGS_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_RESOURCES_LOADED", _m_ON_RESOURCES_LOADED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_TEXTMESHPRO_UGUI_PROPERTY_CHANGED", _m_ON_TEXTMESHPRO_UGUI_PROPERTY_CHANGED_xlua_st_);
-			Utils.RegisterFunc(L, -4, "ON_COMPUTE_DT_EVENT", _m_ON_COMPUTE_DT_EVENT_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_MATERIAL_PROPERTY_CHANGED", _m_ON_MATERIAL_PROPERTY_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_FONT_PROPERTY_CHANGED", _m_ON_FONT_PROPERTY_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_SPRITE_ASSET_PROPERTY_CHANGED", _m_ON_SPRITE_ASSET_PROPERTY_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_TEXTMESHPRO_PROPERTY_CHANGED", _m_ON_TEXTMESHPRO_PROPERTY_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_DRAG_AND_DROP_MATERIAL_CHANGED", _m_ON_DRAG_AND_DROP_MATERIAL_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_TEXT_STYLE_PROPERTY_CHANGED", _m_ON_TEXT_STYLE_PROPERTY_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_COLOR_GRADIENT_PROPERTY_CHANGED", _m_ON_COLOR_GRADIENT_PROPERTY_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_TEXT_CHANGED", _m_ON_TEXT_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_TMP_SETTINGS_CHANGED", _m_ON_TMP_SETTINGS_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_RESOURCES_LOADED", _m_ON_RESOURCES_LOADED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_TEXTMESHPRO_UGUI_PROPERTY_CHANGED", _m_ON_TEXTMESHPRO_UGUI_PROPERTY_CHANGED_xlua_st_);
+			Utils.RegisterFunc(L, Utils.CLS_IDX, "ON_COMPUTE_DT_EVENT", _m_ON_COMPUTE_DT_EVENT_xlua_st_);
 			
 			// Each event object is read once, here, at registration. If the field is later set to
 			// a new object, Lua keeps seeing the old one.
-			Utils.RegisterObject(L, translator, -4, "COMPUTE_DT_EVENT", TMPro.TMPro_EventManager.COMPUTE_DT_EVENT);
-			Utils.RegisterObject(L, translator, -4, "MATERIAL_PROPERTY_EVENT", TMPro.TMPro_EventManager.MATERIAL_PROPERTY_EVENT);
-			Utils.RegisterObject(L, translator, -4, "FONT_PROPERTY_EVENT", TMPro.TMPro_EventManager.FONT_PROPERTY_EVENT);
-			Utils.RegisterObject(L, translator, -4, "SPRITE_ASSET_PROPERTY_EVENT", TMPro.TMPro_EventManager.SPRITE_ASSET_PROPERTY_EVENT);
-			Utils.RegisterObject(L, translator, -4, "TEXTMESHPRO_PROPERTY_EVENT", TMPro.TMPro_EventManager.TEXTMESHPRO_PROPERTY_EVENT);
-			Utils.RegisterObject(L, translator, -4, "DRAG_AND_DROP_MATERIAL_EVENT", TMPro.TMPro_EventManager.DRAG_AND_DROP_MATERIAL_EVENT);
-			Utils.RegisterObject(L, translator, -4, "TEXT_STYLE_PROPERTY_EVENT", TMPro.TMPro_EventManager.TEXT_STYLE_PROPERTY_EVENT);
-			Utils.RegisterObject(L, translator, -4, "COLOR_GRADIENT_PROPERTY_EVENT", TMPro.TMPro_EventManager.COLOR_GRADIENT_PROPERTY_EVENT);
-			Utils.RegisterObject(L, translator, -4, "TMP_SETTINGS_PROPERTY_EVENT", TMPro.TMPro_EventManager.TMP_SETTINGS_PROPERTY_EVENT);
-			Utils.RegisterObject(L, translator, -4, "RESOURCE_LOAD_EVENT", TMPro.TMPro_EventManager.RESOURCE_LOAD_EVENT);
-			Utils.RegisterObject(L, translator, -4, "TEXTMESHPRO_UGUI_PROPERTY_EVENT", TMPro.TMPro_EventManager.TEXTMESHPRO_UGUI_PROPERTY_EVENT);
-			Utils.RegisterObject(L, translator, -4, "TEXT_CHANGED_EVENT", TMPro.TMPro_EventManager.TEXT_CHANGED_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "COMPUTE_DT_EVENT", TMPro.TMPro_EventManager.COMPUTE_DT_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "MATERIAL_PROPERTY_EVENT", TMPro.TMPro_EventManager.MATERIAL_PROPERTY_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "FONT_PROPERTY_EVENT", TMPro.TMPro_EventManager.FONT_PROPERTY_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "SPRITE_ASSET_PROPERTY_EVENT", TMPro.TMPro_EventManager.SPRITE_ASSET_PROPERTY_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "TEXTMESHPRO_PROPERTY_EVENT", TMPro.TMPro_EventManager.TEXTMESHPRO_PROPERTY_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "DRAG_AND_DROP_MATERIAL_EVENT", TMPro.TMPro_EventManager.DRAG_AND_DROP_MATERIAL_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "TEXT_STYLE_PROPERTY_EVENT", TMPro.TMPro_EventManager.TEXT_STYLE_PROPERTY_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "COLOR_GRADIENT_PROPERTY_EVENT", TMPro.TMPro_EventManager.COLOR_GRADIENT_PROPERTY_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "TMP_SETTINGS_PROPERTY_EVENT", TMPro.TMPro_EventManager.TMP_SETTINGS_PROPERTY_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "RESOURCE_LOAD_EVENT", TMPro.TMPro_EventManager.RESOURCE_LOAD_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "TEXTMESHPRO_UGUI_PROPERTY_EVENT", TMPro.TMPro_EventManager.TEXTMESHPRO_UGUI_PROPERTY_EVENT);
+			Utils.RegisterObject(L, translator, Utils.CLS_IDX, "TEXT_CHANGED_EVENT", TMPro.TMPro_EventManager.TEXT_CHANGED_EVENT);
             
 			Utils.EndClassRegister(type, L, translator);
         }

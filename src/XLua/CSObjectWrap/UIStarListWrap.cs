@@ -16,14 +16,14 @@ namespace XLua.CSObjectWrap
             Type type = typeof(UIStarList);
             Utils.BeginObjectRegister(type, L, translator, 0, 2, 3, 3, -1);
             // -3 is the method table, -2 the getter table and -1 the setter table.
-            Utils.RegisterFunc(L, -3, "Awake", _m_Awake);
-            Utils.RegisterFunc(L, -3, "Refresh", _m_Refresh);
-            Utils.RegisterFunc(L, -2, "m_imgStar1", _g_get_m_imgStar1);
-            Utils.RegisterFunc(L, -2, "m_imgStar2", _g_get_m_imgStar2);
-            Utils.RegisterFunc(L, -2, "m_imgStar3", _g_get_m_imgStar3);
-            Utils.RegisterFunc(L, -1, "m_imgStar1", _s_set_m_imgStar1);
-            Utils.RegisterFunc(L, -1, "m_imgStar2", _s_set_m_imgStar2);
-            Utils.RegisterFunc(L, -1, "m_imgStar3", _s_set_m_imgStar3);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Awake", _m_Awake);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Refresh", _m_Refresh);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "m_imgStar1", _g_get_m_imgStar1);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "m_imgStar2", _g_get_m_imgStar2);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "m_imgStar3", _g_get_m_imgStar3);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "m_imgStar1", _s_set_m_imgStar1);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "m_imgStar2", _s_set_m_imgStar2);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "m_imgStar3", _s_set_m_imgStar3);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
             Utils.EndClassRegister(type, L, translator);

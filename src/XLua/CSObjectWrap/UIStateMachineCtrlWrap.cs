@@ -15,10 +15,10 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Type type = typeof(UIStateMachineCtrl);
             Utils.BeginObjectRegister(type, L, translator, 0, 2, 1, 1, -1);
-            Utils.RegisterFunc(L, -3, "OnStateEnter", _m_OnStateEnter);
-            Utils.RegisterFunc(L, -3, "OnStateExit", _m_OnStateExit);
-            Utils.RegisterFunc(L, -2, "m_uiName", _g_get_m_uiName);
-            Utils.RegisterFunc(L, -1, "m_uiName", _s_set_m_uiName);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnStateEnter", _m_OnStateEnter);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "OnStateExit", _m_OnStateExit);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "m_uiName", _g_get_m_uiName);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "m_uiName", _s_set_m_uiName);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
             Utils.EndClassRegister(type, L, translator);

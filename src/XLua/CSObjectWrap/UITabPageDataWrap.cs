@@ -14,12 +14,12 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Type type = typeof(UITabPageData);
             Utils.BeginObjectRegister(type, L, translator, 0, 0, 3, 3, -1);
-            Utils.RegisterFunc(L, -2, "tabPrefab", _g_get_tabPrefab);
-            Utils.RegisterFunc(L, -2, "tabScript", _g_get_tabScript);
-            Utils.RegisterFunc(L, -2, "list", _g_get_list);
-            Utils.RegisterFunc(L, -1, "tabPrefab", _s_set_tabPrefab);
-            Utils.RegisterFunc(L, -1, "tabScript", _s_set_tabScript);
-            Utils.RegisterFunc(L, -1, "list", _s_set_list);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "tabPrefab", _g_get_tabPrefab);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "tabScript", _g_get_tabScript);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "list", _g_get_list);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "tabPrefab", _s_set_tabPrefab);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "tabScript", _s_set_tabScript);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "list", _s_set_list);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
             Utils.EndClassRegister(type, L, translator);

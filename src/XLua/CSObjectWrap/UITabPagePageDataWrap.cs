@@ -15,12 +15,12 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Type type = typeof(UITabPagePageData);
             Utils.BeginObjectRegister(type, L, translator, 0, 0, 3, 3, -1);
-            Utils.RegisterFunc(L, -2, "text", _g_get_text);
-            Utils.RegisterFunc(L, -2, "prefab", _g_get_prefab);
-            Utils.RegisterFunc(L, -2, "script", _g_get_script);
-            Utils.RegisterFunc(L, -1, "text", _s_set_text);
-            Utils.RegisterFunc(L, -1, "prefab", _s_set_prefab);
-            Utils.RegisterFunc(L, -1, "script", _s_set_script);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "text", _g_get_text);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "prefab", _g_get_prefab);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "script", _g_get_script);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "text", _s_set_text);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "prefab", _s_set_prefab);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "script", _s_set_script);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);
             Utils.EndClassRegister(type, L, translator);
