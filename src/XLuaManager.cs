@@ -183,7 +183,7 @@ public class XLuaManager
         {
             Loading.Instance.OnGetServerData(_type);
         }
-        if(_type == 201)
+        if(_type == (int)FSBattleType.Pvp)
         {
             LoadingMulte.Instance.OnGetServerData(_type);
         }
@@ -193,7 +193,7 @@ public class XLuaManager
     public void OnLoadingGetPlayersData(int _loadingType, int _battleType, long _battleId)
     {
         // Only loading type 201 has a player-loading step; other types are ignored.
-        if (_loadingType == 201)
+        if (_loadingType == (int)FSBattleType.Pvp)
         {
             LoadingMulte.Instance.LoadingPlayersStart(_loadingType, _battleType, _battleId);
             return;
@@ -203,7 +203,7 @@ public class XLuaManager
     [LuaCallCSharp(GenFlag.No)]
     public void OnLoadingPlayersFinished(int _loadingType, int _battleType, long _playerId)
     {
-        if (_loadingType == 201)
+        if (_loadingType == (int)FSBattleType.Pvp)
         {
             LoadingMulte.Instance.LoadingPlayersFinished(_loadingType, _battleType, _playerId);
             return;
