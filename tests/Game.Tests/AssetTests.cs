@@ -9,7 +9,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// Assets and Lua components (issue 7), through the game as it boots, on a copy of the shipped Resources folder
+    /// Assets and Lua components, through the game as it boots, on a copy of the shipped Resources folder
     /// with the test's own files added (views, placeholder art, controller scripts).
     /// </summary>
     public class AssetTests : IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// Widgets and input relays (issue 9) in the booted game, on views written into a copy of the shipped Resources
+    /// Widgets and input relays in the booted game, on views written into a copy of the shipped Resources
     /// folder, driven by the pointer (Input) and by Lua.
     /// </summary>
     public class WidgetTests : IDisposable
