@@ -676,8 +676,7 @@ public class AddressableLoader : BaseAssetsLoader
         }
         else
         {
-            Sprite obj = LoadResources(assetPath, typeSprite) as Sprite;
-            return obj;
+            return LoadResources(assetPath, typeSprite) as Sprite;
         }
     }
 }

@@ -124,8 +124,6 @@ public class Log : MonoBehaviour
     {
         yield return 0;
 
-        GameVersion.GetVersionNumber();
-
         string url = Define.WEB_ROOT + "/api/action/index";
         string strJson = "{";
 

@@ -123,8 +123,6 @@ public class SocketClient
     {
         // The caller passes the complete framed buffer. Anything longer than Message.MSG_LEN_MAX
         // is logged and dropped without being sent.
-        int bufLen = buf.Length;
-
         // 检测
         if (buf.Length > Message.MSG_LEN_MAX)
         {

@@ -379,9 +379,8 @@ public class UIList : MonoBehaviour
     {
         UIListItem item;
         // The pool head is used first. A new clone of view is made only when the pool is empty.
-        bool flag = itemsPool.Count > 0;
         //从池子中获得item
-        if (flag)
+        if (itemsPool.Count > 0)
         {
             item = itemsPool.First.Value;
             itemsPool.RemoveFirst();
@@ -420,8 +419,8 @@ public class UIList : MonoBehaviour
     {
         // Example: spacing 10, size.x 100, totalCount 5 and padding.x 0 give a width of 550; the
         // height is the item's.
-        float d1 = spacing * totalCount + (int)size.x * totalCount + padding.x;
-        return new Vector2(d1, size.y);
+        float width = spacing * totalCount + (int)size.x * totalCount + padding.x;
+        return new Vector2(width, size.y);
     }
 
     //是否是纵向布局

@@ -70,8 +70,7 @@ public class UIListViewScript : MonoBehaviour
         }
         // The effect is re-parented each time because hideSelectEffect detaches it.
         selectedEffect.SetParent(itemSelectedParent);
-        var rect2 = selectedEffect.GetComponent<RectTransform>();
-        rect2.anchoredPosition = Vector2.zero;
+        selectedEffect.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         selectedEffect.localScale = Vector3.one;
         selectedEffect.gameObject.SetActive(true);
         onItemSelected = true;

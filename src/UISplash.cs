@@ -78,9 +78,7 @@ public class UISplash : UIBase
         {
             seq.AppendCallback(() =>
             {
-                int tmpIdx = idx + 1;
-                idx = tmpIdx;
-                ShowLog(tmpIdx);
+                ShowLog(++idx);
             });
         }
         else

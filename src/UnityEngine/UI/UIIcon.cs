@@ -24,8 +24,7 @@ namespace UnityEngine.UI
         /// </summary>
         public  virtual void Refresh(Vector3 _VecInt3)
         {
-            Sprite _Sprite = null;
-            m_Img.sprite = _Sprite;
+            m_Img.sprite = null;
         }
     }
 }
