@@ -253,11 +253,11 @@ public class EHeroAtorCtrl : MonoBehaviour
             else
             {
                 transform.localPosition += Vector3.down * walkSpeed * Time.deltaTime;
-                var posX = transform.localPosition.y;
-                if (posX < m_walkTargetY)
+                var posY = transform.localPosition.y;
+                if (posY < m_walkTargetY)
                 {
-                    posX = m_walkTargetY;
-                    transform.localPosition = new Vector3(transform.localPosition.x, posX, transform.localPosition.z);
+                    posY = m_walkTargetY;
+                    transform.localPosition = new Vector3(transform.localPosition.x, posY, transform.localPosition.z);
                     m_isNeedWalkY = false;
                 }
 
@@ -283,7 +283,7 @@ public class EHeroAtorCtrl : MonoBehaviour
 
         // Only the requested state's duration is returned; states chained after it add nothing to
         // the value.
-        var frameCount = m_stateMachineHandle.GetStateAnimationDuration((eHeroState)_newState);
+        var duration = m_stateMachineHandle.GetStateAnimationDuration((eHeroState)_newState);
         // Follows AUTO_NEXT_STATE_DIC link by link, queuing each successor, until a state has no
         // entry. A cycle in that table would never end unless the current state is death.
         while(EHeroStateMachine.AUTO_NEXT_STATE_DIC.ContainsKey((eHeroState)_newState))
@@ -300,7 +300,7 @@ public class EHeroAtorCtrl : MonoBehaviour
             _newState = (int)autoNextState;
         }
 
-        return frameCount;
+        return duration;
 
     }
 

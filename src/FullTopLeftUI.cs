@@ -46,10 +46,10 @@ public class FullTopLeftUI : MonoBehaviour
         }
         else
         {
-            var uIBase = transform.parent.parent.GetComponent<UIBase>();
-            if (uIBase != null)
+            var uiBase = transform.parent.parent.GetComponent<UIBase>();
+            if (uiBase != null)
             {
-                uIBase.Hide();
+                uiBase.Hide();
             }
         }
     }

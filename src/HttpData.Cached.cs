@@ -105,10 +105,10 @@ public partial class HttpData
                 {
                     var curProtocol = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(cacheData));
                     // Seconds stamp taken when the file was written; 0 if no stamp was ever saved.
-                    int deltaTime = PlayerPrefsHelper.GetInt(HttpCommon.CACHETIMEKEY + logicUrl);
+                    int writeTime = PlayerPrefsHelper.GetInt(HttpCommon.CACHETIMEKEY + logicUrl);
                     // Example: stored at 1000, now 1200, cacheTime 300 gives 200 < 300, so the
                     // stored body is returned without a request.
-                    if ((HttpCommon.GetTimestamp() - deltaTime) < curProtocol.cacheTime && cache)
+                    if ((HttpCommon.GetTimestamp() - writeTime) < curProtocol.cacheTime && cache)
                     {
                         UnityWebRequest uwr = new UnityWebRequest(url);
                         // Lets callers read downloadHandler.data the same way for cached and

@@ -117,10 +117,10 @@ public partial class HttpJson
                     // A stored body that is not in the protocol format throws, is logged, and a
                     // fresh request is made.
                     var curProtocol = JsonConvert.DeserializeObject<TotalContent>(SecurityUtil.Decode(cacheData));
-                    int deltaTime = PlayerPrefsHelper.GetInt(HttpCommon.CACHETIMEKEY + logicUrl);
+                    int writeTime = PlayerPrefsHelper.GetInt(HttpCommon.CACHETIMEKEY + logicUrl);
                     // Example: written at 500, now 560, cacheTime 60 gives 60 < 60 false, so a new
                     // request is sent.
-                    if ((HttpCommon.GetTimestamp() - deltaTime) < curProtocol.cacheTime && cache)
+                    if ((HttpCommon.GetTimestamp() - writeTime) < curProtocol.cacheTime && cache)
                     {
                         UnityWebRequest uwr = new UnityWebRequest(url);
                         uwr.downloadHandler = new CachedDownloadHandler(cacheData);

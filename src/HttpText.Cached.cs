@@ -81,11 +81,11 @@ public partial class HttpText
                 {
                     byte[] cacheData = File.ReadAllBytes(cachePath);
                     // Seconds stamp of the last write; 0 if none was saved.
-                    int deltaTime = PlayerPrefsHelper.GetInt(HttpCommon.CACHETIMEKEY + logicUrl);
+                    int writeTime = PlayerPrefsHelper.GetInt(HttpCommon.CACHETIMEKEY + logicUrl);
                     // Fixed lifetime for every text answer. Example: written at 1000, reused until
                     // the stamp reaches 1299.
                     int cacheTime = 300;//默认缓存5分钟
-                    if ((HttpCommon.GetTimestamp() - deltaTime) < cacheTime && cache)
+                    if ((HttpCommon.GetTimestamp() - writeTime) < cacheTime && cache)
                     {
                         UnityWebRequest uwr = new UnityWebRequest(url);
                         uwr.downloadHandler = new CachedDownloadHandler(cacheData);

@@ -100,16 +100,16 @@ public class NumberController : MonoBehaviour
         foreach (var item in ControllerArr)
         {
             item.ButtonSub.onClick.AddListener(item.ActionSub);
-            var item1 = item.ButtonSub.GetComponent<OnPointerLongTouch>();
-            if (item1 != null)
+            var subLongTouch = item.ButtonSub.GetComponent<OnPointerLongTouch>();
+            if (subLongTouch != null)
             {
-                item1.OnLongTouchingInterval += item.ActionSubLongTouch;
+                subLongTouch.OnLongTouchingInterval += item.ActionSubLongTouch;
             }
             item.ButtonAdd.onClick.AddListener(item.ActionAdd);
-            var item2 = item.ButtonAdd.GetComponent<OnPointerLongTouch>();
-            if (item2 != null)
+            var addLongTouch = item.ButtonAdd.GetComponent<OnPointerLongTouch>();
+            if (addLongTouch != null)
             {
-                item2.OnLongTouchingInterval += item.ActionAddLongTouch;
+                addLongTouch.OnLongTouchingInterval += item.ActionAddLongTouch;
             }
         }
         if (SliderValue != null)
@@ -123,16 +123,16 @@ public class NumberController : MonoBehaviour
         foreach (var item in ControllerArr)
         {
             item.ButtonSub.onClick.RemoveListener(item.ActionSub);
-            var item1 = item.ButtonSub.GetComponent<OnPointerLongTouch>();
-            if (item1 != null)
+            var subLongTouch = item.ButtonSub.GetComponent<OnPointerLongTouch>();
+            if (subLongTouch != null)
             {
-                item1.OnLongTouchingInterval -= item.ActionSubLongTouch;
+                subLongTouch.OnLongTouchingInterval -= item.ActionSubLongTouch;
             }
             item.ButtonAdd.onClick.RemoveListener(item.ActionAdd);
-            var item2 = item.ButtonAdd.GetComponent<OnPointerLongTouch>();
-            if (item2 != null)
+            var addLongTouch = item.ButtonAdd.GetComponent<OnPointerLongTouch>();
+            if (addLongTouch != null)
             {
-                item2.OnLongTouchingInterval -= item.ActionAddLongTouch;
+                addLongTouch.OnLongTouchingInterval -= item.ActionAddLongTouch;
             }
         }
         if (SliderValue != null)

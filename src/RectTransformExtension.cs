@@ -20,10 +20,10 @@ public static class RectTransformExtension
     public static Vector2 GetPositionInPivot(this RectTransform host, Vector2 position, Vector2 pivot)
     {
         var pdlt = pivot - host.pivot;
-        var aa = host.rect;
+        var rect = host.rect;
         // For example, a 100x50 rect with the pivot moved from (0.5,0.5) to (0,0) gives an offset
         // of (-50,-25), so the result is position plus (50,25).
-        var diffvec = new Vector2(aa.size.x * pdlt.x, aa.size.y * pdlt.y);
+        var diffvec = new Vector2(rect.size.x * pdlt.x, rect.size.y * pdlt.y);
 
         return position - diffvec;
     }

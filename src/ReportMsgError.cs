@@ -32,10 +32,10 @@ public class ReportMsgError : ReportMsg
 
     public static string GetStackInfo()
     {
-        string str = string.Empty;
+        string stackInfo = string.Empty;
         StackTrace trace = new StackTrace(true);
         StackFrame[] frames = trace.GetFrames();
-        int num = 0;
+        int frameCount = 0;
         for (int i = 0; i < frames.Length; i++)
         {
             // The first eight frames are skipped, so the trace starts above this helper and its
@@ -52,10 +52,10 @@ public class ReportMsgError : ReportMsg
             {
                 if (!fullName.Contains("UnityEngine.Event"))
                 {
-                    num++;
-                    str = str + fullName + ".cs." + frames[i].GetMethod().Name + "()." + frames[i].GetFileLineNumber() + "\r\n";
+                    frameCount++;
+                    stackInfo = stackInfo + fullName + ".cs." + frames[i].GetMethod().Name + "()." + frames[i].GetFileLineNumber() + "\r\n";
                     // At most seven frames are kept, in the form "Type.cs.Method().line".
-                    if (num >= 7)
+                    if (frameCount >= 7)
                     {
                         break;
                     }
@@ -63,8 +63,8 @@ public class ReportMsgError : ReportMsg
             }
         }
 
-        str = str.Replace("strange.extensions.signal.impl.", "IOC.");
-        return str;
+        stackInfo = stackInfo.Replace("strange.extensions.signal.impl.", "IOC.");
+        return stackInfo;
     }
 
     public override string GetUrl()

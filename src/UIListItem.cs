@@ -43,9 +43,9 @@ public class UIListItem : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
         // After placement, both the cell and its first child are raised by 100.
         item.anchoredPosition = new Vector2(item.anchoredPosition.x, item.anchoredPosition.y + 100);
 
-        var transform = this.transform.GetChild(0).transform as RectTransform;
-        transform.position = item.position;
-        transform.anchoredPosition = new Vector2(transform.anchoredPosition.x, transform.anchoredPosition.y + 100);
+        var child = this.transform.GetChild(0).transform as RectTransform;
+        child.position = item.position;
+        child.anchoredPosition = new Vector2(child.anchoredPosition.x, child.anchoredPosition.y + 100);
 
         itemScript.Init(data);
 
@@ -53,7 +53,7 @@ public class UIListItem : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
         if(flag && index > 0)
         {
             itemScript.itemSelectedParent.position =
-                transform.GetChild(0).GetChild(2).position;
+                child.GetChild(0).GetChild(2).position;
         }
     }
 

@@ -80,8 +80,8 @@ namespace XLua.CSObjectWrap
                 {
                     // Arguments are read by position with no type checks here, so Lua callers must
                     // pass them in the exact order of the C# parameters.
-                    uint _text = LuaAPI.xlua_touint(L, 1);
-                    TMPro.TMP_FontAsset _fontAsset = (TMPro.TMP_FontAsset)translator.GetObject(L, 2, typeof(TMPro.TMP_FontAsset));
+                    uint _unicode = LuaAPI.xlua_touint(L, 1);
+                    TMPro.TMP_FontAsset _sourceFontAsset = (TMPro.TMP_FontAsset)translator.GetObject(L, 2, typeof(TMPro.TMP_FontAsset));
                     bool _includeFallbacks = LuaAPI.lua_toboolean(L, 3);
                     TMPro.FontStyles _fontStyle;translator.Get(L, 4, out _fontStyle);
                     TMPro.FontWeight _fontWeight;translator.Get(L, 5, out _fontWeight);
@@ -90,7 +90,7 @@ namespace XLua.CSObjectWrap
                         
                         // The out parameter becomes a second Lua result, pushed after the
                         // character, so Lua sees (character, setMaterial) in that order.
-                        TMPro.TMP_Character gen_ret = TMPro.TMP_FontAssetUtilities.GetCharacterFromFontAsset( _text, _fontAsset, _includeFallbacks, _fontStyle, _fontWeight, out __out_setMaterial );
+                        TMPro.TMP_Character gen_ret = TMPro.TMP_FontAssetUtilities.GetCharacterFromFontAsset( _unicode, _sourceFontAsset, _includeFallbacks, _fontStyle, _fontWeight, out __out_setMaterial );
                         translator.Push(L, gen_ret);
                         LuaAPI.lua_pushboolean(L, __out_setMaterial);
                         

@@ -91,13 +91,13 @@ namespace XLua.CSObjectWrap
                 TapTapSDK self = (TapTapSDK)translator.FastGetCSObj(L, 1);
                 // The callbacks are taken by position from slots 2 and 3. The order must match the
                 // C# parameter order.
-                Action callback1 = translator.GetDelegate<Action>(L, 2);
-                Action callback2 = translator.GetDelegate<Action>(L, 3);
+                Action onSuccess = translator.GetDelegate<Action>(L, 2);
+                Action onFail = translator.GetDelegate<Action>(L, 3);
 
                 // The Task is pushed as an opaque object that Lua does not await. Only exceptions
                 // thrown synchronously reach the catch. Failures the Task carries are not turned
                 // into Lua errors here.
-                System.Threading.Tasks.Task result = self.LoadCacheUserAsync(callback1, callback2);
+                System.Threading.Tasks.Task result = self.LoadCacheUserAsync(onSuccess, onFail);
                 translator.Push(L, result);
                 return 1;
             }
@@ -114,10 +114,10 @@ namespace XLua.CSObjectWrap
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 TapTapSDK self = (TapTapSDK)translator.FastGetCSObj(L, 1);
-                Action callback1 = translator.GetDelegate<Action>(L, 2);
-                Action callback2 = translator.GetDelegate<Action>(L, 3);
+                Action onSuccess = translator.GetDelegate<Action>(L, 2);
+                Action onFail = translator.GetDelegate<Action>(L, 3);
 
-                System.Threading.Tasks.Task result = self.LoginAsync(callback1, callback2);
+                System.Threading.Tasks.Task result = self.LoginAsync(onSuccess, onFail);
                 translator.Push(L, result);
                 return 1;
             }
@@ -134,10 +134,10 @@ namespace XLua.CSObjectWrap
             {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 TapTapSDK self = (TapTapSDK)translator.FastGetCSObj(L, 1);
-                Action callback1 = translator.GetDelegate<Action>(L, 2);
-                Action callback2 = translator.GetDelegate<Action>(L, 3);
+                Action onSuccess = translator.GetDelegate<Action>(L, 2);
+                Action onFail = translator.GetDelegate<Action>(L, 3);
 
-                System.Threading.Tasks.Task result = self.LogoutAsync(callback1, callback2);
+                System.Threading.Tasks.Task result = self.LogoutAsync(onSuccess, onFail);
                 translator.Push(L, result);
                 return 1;
             }
